@@ -1,0 +1,76 @@
+using System.Collections;
+using UnityEngine;
+
+[System.Serializable]
+public class Virtual : MonoBehaviour
+{
+    public GameObject pad;
+
+    [HideInInspector]
+    public bool istnieje;
+    [HideInInspector]
+    public Pad skrypt;
+
+    private Fizyka fizyka;
+
+    void Start()
+    {
+        fizyka = (Fizyka)GetComponent(typeof(Fizyka));
+    }
+
+    void Update()
+    {
+        int i;
+        int totalTouches = Input.touchCount;
+
+        // Every touch, the pad's own included, is also tested against the pedal zones: gas is x >
+        // 0.9 with y < 0.4, brake is x 0.7-0.9 with y < 0.25.
+        for (i = 0; i < totalTouches; i++)
+        {
+            Touch touch = Input.GetTouch(i);
+            Vector3 touchpos = Camera.main.ScreenToViewportPoint(touch.position);
+
+            // At most one pad exists, created by a touch starting in the left three quarters. Any
+            // later new touch bumps the pad's touch index by one.
+            if (touch.phase == TouchPhase.Began)
+            {
+                if (!istnieje && touchpos.x < 0.75f)
+                {
+                    GameObject obraz;
+
+                    istnieje = true;
+                    obraz = (GameObject)Instantiate(pad, Vector2.zero, Quaternion.identity);
+
+                    obraz.transform.GetChild(0).position = touch.position;
+                    obraz.transform.GetChild(1).position = touch.position;
+
+                    skrypt = (Pad)obraz.transform.GetChild(0).GetComponent(typeof(Pad));
+                    skrypt.punkt = touchpos.x;
+                    skrypt.x = i;
+                    skrypt.fizyka = fizyka;
+                    skrypt.panel = this;
+                }
+                else if (istnieje)
+                    skrypt.x++;
+            }
+            else if (touch.phase == TouchPhase.Ended && istnieje && skrypt.x > 0 && skrypt.x != i)
+                StartCoroutine(X());
+
+            //GAZ,HAMULEC
+            if (touchpos.x > 0.9f && touchpos.y < 0.4f)
+                fizyka.Predkosc();
+            else if (touchpos.x > 0.7f && touchpos.x < 0.9f && touchpos.y < 0.25f)
+                fizyka.Hamulec();
+        }
+    }
+
+    /// <summary>
+    /// Another touch ended, so the pad's index drops by one after this frame's updates have run.
+    /// </summary>
+    IEnumerator X()
+    {
+        yield return new WaitForEndOfFrame();
+        // The pad may already be destroyed by then.
+        if (skrypt) skrypt.x--;
+    }
+}
