@@ -48,9 +48,8 @@ public class Edytor : MonoBehaviour
         {
             GlowneOkno(nazwaMapa);
             nazwaMapy = PlayerPrefs.GetString(Panel.mapaNazwa);
-            // The numeric map id is parsed from everything after the first seven characters of the
-            // key.
-            idMapy = int.Parse(Panel.mapaNazwa.Substring(7, Panel.mapaNazwa.Length - 7));
+            // The numeric map id is parsed from everything after the terrain name in the key.
+            idMapy = int.Parse(Panel.mapaNazwa.Substring(nazwaMapa.Length));
             WczytajMape();
         }
 

@@ -20,7 +20,7 @@ public class Menu : MonoBehaviour
 	public Transform ziemia; //Obiekt zawierający ziemię używany podczas przerw w menu 
 	public GameObject tlo; //Przyciemnienie w przerwach - wyłączane podczas malowania
 	private List<int> aktywnosc = new List<int>(); //Przechowuje ostatnie aktwywne okna - cofnięcie
-	private RawImage aktywnyObraz; //Wybrana mapa
+	private Image aktywnyObraz; //Wybrana mapa
 	private bool animacja; //Włącza i wyłącza przerwy w menu
 	private int czesc; //Obecnie malowana część
 	private Color kolor; //Próbkowany obecnie kolor
@@ -46,7 +46,7 @@ public class Menu : MonoBehaviour
 
         // The "Opcje" string holds one digit per option. Index 0 is sound (0 plays). Index 1 is
         // the shader (1 means Mobile/Diffuse). Index 2 is the control scheme index. With "004" the
-        // sound is on, the Standard shader is used and control scheme 0 is selected.
+        // sound is on, the Standard shader is used and control scheme 4 (the touch arrows) is selected.
         if (PlayerPrefs.GetString("Opcje").Length < 3) //Sprawdzenie czy zapisano odpowiednie parametry opcji
 			PlayerPrefs.SetString("Opcje", "004"); //Zapisanie defaultowych parametrów
 

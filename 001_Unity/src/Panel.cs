@@ -36,6 +36,7 @@ public class Panel : MonoBehaviour
 	}
 	public virtual int TworzPola(string zawartosc)
 	{
+		if (!kamera) kamera = (Kamera)GameObject.FindGameObjectWithTag("MainCamera").GetComponent(typeof(Kamera));
 		string[] pola = zawartosc.Split(';');
 		// Grid cells are 36 units: field 1 = 2, field 3 = -1 gives x = 72, z = -36; field 2 is a
 		// float height scaled the same way.
