@@ -77,6 +77,8 @@ public static class Program
     public static void Klatki(int ile)
     {
         for (int i = 0; i < ile && !Silnik.koniec; i++) Silnik.Klatka();
+        // A scene loaded at the end of the last frame shows once its objects have started.
+        if (Silnik.wczytanaWKlatce == Silnik.klatka) Silnik.Klatka();
     }
 
     static void Jednorazowo(object przycisk)

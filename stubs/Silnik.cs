@@ -22,6 +22,8 @@ namespace UnityEngine
         /// <summary>The scene loaded last.</summary>
         public static int scena = -1;
         public static int klatka;
+        /// <summary>The frame at whose end the last scene was loaded: its objects start in the next frame.</summary>
+        public static int wczytanaWKlatce = -1;
         /// <summary>Exceptions that scripts threw in the loop, as Unity logs them and goes on.</summary>
         public static List<Exception> bledy = new List<Exception>();
 
@@ -56,6 +58,7 @@ namespace UnityEngine
             korutyny.Clear();
             doZniszczenia.Clear();
             scena = i;
+            wczytanaWKlatce = klatka;
             sceny[i]();
         }
 

@@ -205,7 +205,9 @@ public class Menu : MonoBehaviour
 
     public IEnumerator MalowanieZmienShader()
     {
-        // Windows 8 and 9 are the paint and palette windows. The wait lasts while either is open.
+        // Windows 8 and 9 are the paint and palette windows. The wait lasts while either is open;
+        // it starts a frame later, once Malowanie has opened window 8.
+        yield return new WaitForEndOfFrame();
         while (stareOkno >= 8) //Czeka na wyjście z malowania
             yield return new WaitForEndOfFrame();
 
@@ -250,7 +252,7 @@ public class Menu : MonoBehaviour
 			// column 17 (pure red).
 			wykladnik[i] = (max - podstawa[i]);
 			if (wykladnik[i] != 0)
-				wykladnik[i] = (int)(255 - (klik.x - 1) / (16 / 1) * wykladnik[i]); //Wzór na odjęcie odpowiedniej wartości RGB w kwadraćie
+				wykladnik[i] = (int)(wykladnik[i] - (klik.x - 1) / (16 / 1) * wykladnik[i]); //Wzór na odjęcie odpowiedniej wartości RGB w kwadraćie
 		}
 
 		// Row scales brightness: row 1 gives 0 (black) and row 17 gives 1 (full color).
