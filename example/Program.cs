@@ -54,8 +54,8 @@ public static class Program
                 break;
             case "klawisz": Jednorazowo(Enum.Parse<KeyCode>(s[1])); break;
             case "przycisk":
-                if (s.Length > 2) Input.Ustaw(s[1], s[2] == "wcisnij"); else Jednorazowo(s[1]);
-                Klatki(1);
+                if (s.Length < 3) Jednorazowo(s[1]);
+                else { Input.Ustaw(s[1], s[2] == "wcisnij"); Klatki(1); }
                 break;
             case "os": Input.UstawOs(s[1], Liczba(s[2])); Klatki(1); break;
             case "przechyl": Input.acceleration = new Vector3(Liczba(s[1]), 0, 0); Klatki(1); break;
@@ -91,11 +91,14 @@ public static class Program
 
     static float Liczba(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-    /// <summary>"faza x y [dx dy]", fingers apart by "|": the touches of one frame.</summary>
+    /// <summary>
+    /// "faza x y [dx dy]", fingers apart by "|": the touches of the next frame. Fingers not lifted
+    /// (Ended) stay where they are, until the next touch command.
+    /// </summary>
     static void Dotyk(string opis)
     {
         Input.dotkniecia.Clear();
-        foreach (string palec in opis.Split('|'))
+        foreach (string palec in opis.Split('|', StringSplitOptions.RemoveEmptyEntries))
         {
             string[] p = palec.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             Input.dotkniecia.Add(new Touch
@@ -108,7 +111,9 @@ public static class Program
             });
         }
         Klatki(1);
+        Touch[] trzymane = Input.dotkniecia.Where(t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled).ToArray();
         Input.dotkniecia.Clear();
+        foreach (Touch t in trzymane) Input.dotkniecia.Add(new Touch { fingerId = t.fingerId, position = t.position, phase = TouchPhase.Stationary, deltaTime = t.deltaTime });
     }
 
     static Component Skrypt(string typ) => Silnik.Obiekty().SelectMany(g => g.GetComponentsInChildren<Component>()).First(k => k.GetType().Name == typ);

@@ -157,6 +157,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => transform.GetComponent<T>();
         public Component GetComponent(Type typ) => transform.GetComponent(typ);
+        public T[] GetComponents<T>() => transform.GetComponents<T>();
         public T GetComponentInChildren<T>() => transform.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => transform.GetComponentsInChildren<T>();
         public Component[] GetComponentsInChildren(Type typ) => transform.GetComponentsInChildren(typ);
