@@ -129,7 +129,8 @@ public static class Sceny
         GameObject menuObiekt = Obiekt("Menu");
         Transform m = menuObiekt.transform;
         menuObiekt.AddComponent<AudioSource>();
-        menuObiekt.AddComponent<Email>();
+        // The mail stand-in on this machine (stubs/Poczta).
+        menuObiekt.AddComponent<Email>().serwer = "localhost";
         GameObject[] okno = new GameObject[12];
 
         okno[0] = Obiekt("Glowne", m, false);

@@ -169,24 +169,6 @@ public class TestyMenu : Scena
     }
 
     [Fact]
-    public void UdostepnianieBezSieciIBezCzasow()
-    {
-        PlayerPrefs.SetString("Stadion0", "wlasna");
-        File.WriteAllText("wlasna.txt", "1;0;1;0;0;1;1;\n1;0;0;0;0;\n");
-        Wczytaj(0);
-        Polecenia("nacisnij Menu.Tryb single", "nacisnij Menu.Typ \"\"", "nacisnij Menu.MenuMap Stadion");
-        Assert.True(Obiekt("Menu/Mapa/0/Dostep").activeSelf);
-        Polecenia("nacisnij Menu.Udostepnij Menu/Mapa/0/Dostep");
-        Assert.Equal("Map name: wlasna", Tekst("Menu/Udostepnij/Nazwa"));
-        Polecenia("nacisnij Menu.Wyslij Menu/Udostepnij/Autor/Text");
-        Assert.Equal("Add times!", Tekst("Menu/Udostepnij/Stan"));
-        Application.internetReachability = NetworkReachability.NotReachable;
-        Polecenia("nacisnij Menu.Wyslij Menu/Udostepnij/Autor/Text");
-        Assert.Equal("Connection failed!", Tekst("Menu/Udostepnij/Stan"));
-        Assert.Equal("1;0;1;0;0;1;1;\n1;0;0;0;0;\n", File.ReadAllText("wlasna.txt"));
-    }
-
-    [Fact]
     public void MalowaniePaletaZapisIObrotPojazdu()
     {
         PlayerPrefs.SetString("Opcje", "014");

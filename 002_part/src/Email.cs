@@ -9,6 +9,9 @@ using UnityEngine;
 
 public class Email : MonoBehaviour
 {
+	// The mail server's host.
+	public string serwer = "smtp.wp.pl";
+
 	public void Wyslij(string nazwaMapy, string autor, string zawartosc){
 		MailMessage mail = new MailMessage ();
 		mail.From = new MailAddress("sender@mail.example");
@@ -16,7 +19,7 @@ public class Email : MonoBehaviour
 		mail.Subject = "Autor: "+autor+" Nazwa: "+nazwaMapy;
 		mail.Body = zawartosc;
 
-		SmtpClient smtpClient = new SmtpClient ("smtp.wp.pl");
+		SmtpClient smtpClient = new SmtpClient (serwer);
 		smtpClient.Port = 587;
 		smtpClient.Credentials = new System.Net.NetworkCredential ("sender@mail.example", "<SMTP_PASSWORD>");
 		smtpClient.EnableSsl = true;
