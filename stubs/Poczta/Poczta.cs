@@ -4,6 +4,7 @@ using System;
 using System.Buffers;
 using System.IO;
 using System.Net;
+using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
@@ -18,7 +19,7 @@ public static class Poczta
 {
     public static int port = 587;
 
-    /// <summary>Runs the server until stop; the messages land in folder.</summary>
+    /// <summary>Runs the server until stop, and returns once it listens; the messages land in folder.</summary>
     public static Task Uruchom(string folder, CancellationToken stop)
     {
         Directory.CreateDirectory(folder);
@@ -29,7 +30,18 @@ public static class Poczta
         SmtpServer.ComponentModel.ServiceProvider uslugi = new SmtpServer.ComponentModel.ServiceProvider();
         uslugi.Add(new Magazyn(folder));
         uslugi.Add(new Logowanie());
-        return new SmtpServer.SmtpServer(opcje, uslugi).StartAsync(stop);
+        Task praca = new SmtpServer.SmtpServer(opcje, uslugi).StartAsync(stop);
+        for (int i = 0; i < 100 && !praca.IsCompleted; i++)
+        {
+            try
+            {
+                using TcpClient proba = new TcpClient();
+                proba.Connect(IPAddress.Loopback, port);
+                break;
+            }
+            catch (SocketException) { Thread.Sleep(50); }
+        }
+        return praca;
     }
 
     /// <summary>
