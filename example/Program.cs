@@ -165,6 +165,9 @@ public static class Program
     /// <summary>What the screen would show: the scene, the active windows and every text shown.</summary>
     public static void Ekran()
     {
+        Menu menu = Silnik.Obiekty().Select(o => o.GetComponent<Menu>()).FirstOrDefault(m => m);
+        Edytor edytor = Silnik.Obiekty().Select(o => o.GetComponent<Edytor>()).FirstOrDefault(m => m);
+        bool Okno(GameObject g) => (menu && menu.okno.Contains(g)) || (edytor && edytor.okno.Contains(g)) || g.GetComponent<MenuPodreczne>() || g.GetComponent<UstawieniaCzasu>();
         Console.WriteLine("[scene " + Silnik.scena + "] " + string.Join(", ", Silnik.Obiekty().Where(g => g.activeInHierarchy && g.transform.parent && Okno(g)).Select(g => g.name)));
         foreach (GameObject g in Silnik.Obiekty().Where(g => g.activeInHierarchy))
         {
@@ -176,12 +179,5 @@ public static class Program
         }
         foreach (Exception e in Silnik.bledy) Console.WriteLine("! " + e.Message);
         Silnik.bledy.Clear();
-    }
-
-    static bool Okno(GameObject g)
-    {
-        Menu menu = Silnik.Obiekty().Select(o => o.GetComponent<Menu>()).FirstOrDefault(m => m);
-        Edytor edytor = Silnik.Obiekty().Select(o => o.GetComponent<Edytor>()).FirstOrDefault(m => m);
-        return (menu && menu.okno.Contains(g)) || (edytor && edytor.okno.Contains(g)) || g.GetComponent<MenuPodreczne>() || g.GetComponent<UstawieniaCzasu>();
     }
 }

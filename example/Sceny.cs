@@ -368,11 +368,10 @@ public static class Sceny
         Material lakier = Material("Lakier");
         Transform model = Obiekt("Model", auto.transform).transform;
         Pudlo("Nadwozie", model, Vector3.zero, new Vector3(2, 1, 4), lakier, false);
-        Transform kola = null;
         for (int i = 0; i < 4; i++)
             Pudlo("Kolo" + i, model, Pozycja(i), Vector3.one * 0.5f, lakier, false);
         Pudlo("Punkt", auto.transform, new Vector3(0, 3, -8), Vector3.one, null, false);
-        kola = Obiekt("Kola", auto.transform).transform;
+        Transform kola = Obiekt("Kola", auto.transform).transform;
         for (int i = 0; i < 4; i++)
             Obiekt("Kolo" + i, kola).transform.localPosition = Pozycja(i);
         auto.AddComponent<BoxCollider>().size = new Vector3(2, 1, 4);
