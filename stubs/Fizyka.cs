@@ -29,7 +29,7 @@ namespace UnityEngine
             return new Vector3(Math.Abs(x.x) + Math.Abs(y.x) + Math.Abs(z.x), Math.Abs(x.y) + Math.Abs(y.y) + Math.Abs(z.y), Math.Abs(x.z) + Math.Abs(y.z) + Math.Abs(z.z));
         }
 
-        internal static IEnumerable<Collider> Sceny(int maska) => Silnik.obiekty.Where(g => !g.prefab && g.activeInHierarchy && (maska & (1 << g.layer)) != 0)
+        internal static IEnumerable<Collider> Sceny(int maska) => Silnik.Obiekty().Where(g => g.activeInHierarchy && (maska & (1 << g.layer)) != 0)
             .SelectMany(g => g.komponenty.OfType<Collider>()).Where(c => c.enabled && !c.zniszczony && !(c is WheelCollider)).ToList();
     }
 

@@ -164,12 +164,12 @@ namespace UnityEngine
         public void SendMessage(string metoda) => transform.SendMessage(metoda);
         public void SendMessage(string metoda, object argument) => transform.SendMessage(metoda, argument);
 
-        static IEnumerable<GameObject> Scena => Silnik.obiekty.Where(g => !g.zniszczony && !g.prefab && g.activeInHierarchy);
+        static IEnumerable<GameObject> Scena => Silnik.Obiekty().Where(g => g.activeInHierarchy);
 
         public static GameObject Find(string sciezka)
         {
             string[] czesci = sciezka.Trim('/').Split('/');
-            foreach (GameObject g in Scena.ToList())
+            foreach (GameObject g in Scena)
             {
                 Transform t = g.transform;
                 int i = czesci.Length - 1;

@@ -84,7 +84,7 @@ namespace UnityEngine.Networking
 
         internal static void Przypisz(NetworkConnection polaczenie)
         {
-            foreach (GameObject g in Silnik.obiekty.Where(g => !g.zniszczony && !g.prefab))
+            foreach (GameObject g in Silnik.Obiekty())
                 foreach (NetworkIdentity n in g.komponenty.OfType<NetworkIdentity>())
                     if (n.polaczenie == null) n.polaczenie = polaczenie;
         }
@@ -126,7 +126,7 @@ namespace UnityEngine.Networking
             int hash = (int)naglowek.ReadPackedUInt32();
             NetworkInstanceId id = naglowek.ReadNetworkId();
             int poczatek = naglowek.pozycja;
-            List<NetworkBehaviour> cele = Silnik.obiekty.Where(g => !g.zniszczony && !g.prefab).SelectMany(g => g.komponenty.OfType<NetworkBehaviour>())
+            List<NetworkBehaviour> cele = Silnik.Obiekty().SelectMany(g => g.komponenty.OfType<NetworkBehaviour>())
                 .Where(b => !b.zniszczony && b.Tozsamosc && b.Tozsamosc.netId == id && odbiorca(b.Tozsamosc)).ToList();
             foreach (NetworkBehaviour cel in cele)
                 obsluga[hash](cel, new NetworkReader(bajty) { pozycja = poczatek });

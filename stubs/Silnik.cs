@@ -101,7 +101,7 @@ namespace UnityEngine
             if (doWczytania.HasValue) Wczytaj(doWczytania.Value);
         }
 
-        static IEnumerable<MonoBehaviour> Skrypty() => obiekty.Where(g => !g.prefab && g.activeInHierarchy)
+        static IEnumerable<MonoBehaviour> Skrypty() => Obiekty().Where(g => g.activeInHierarchy)
             .SelectMany(g => g.komponenty.OfType<MonoBehaviour>()).Where(m => m.enabled && !m.zniszczony).ToList();
 
         static void Wywolaj(string nazwa)
