@@ -125,8 +125,7 @@ public static class Program
         Component skrypt = Skrypt(t[0]);
         MethodInfo metoda = skrypt.GetType().GetMethods().First(m => m.Name == t[1] && m.GetParameters().Length == (argument == null ? 0 : 1));
         object[] wartosci = argument == null ? null : new[] { Wartosc(metoda.GetParameters()[0].ParameterType, argument) };
-        object wynik = metoda.Invoke(skrypt, wartosci);
-        if (wynik is System.Collections.IEnumerator e) ((MonoBehaviour)skrypt).StartCoroutine(e);
+        metoda.Invoke(skrypt, wartosci);
         Klatki(1);
     }
 
@@ -162,7 +161,7 @@ public static class Program
 
     public static string Sciezka(Transform t) => t.parent ? Sciezka(t.parent) + "/" + t.name : t.name;
 
-    /// <summary>What the screen would show: the scene, the active windows and every text shown.</summary>
+    /// <summary>What the screen would show: the scene, the active windows, every text and image shown.</summary>
     public static void Ekran()
     {
         Menu menu = Silnik.Obiekty().Select(o => o.GetComponent<Menu>()).FirstOrDefault(m => m);
@@ -176,6 +175,12 @@ public static class Program
                 Console.WriteLine("  " + Sciezka(g.transform) + ": " + napis.text.Replace("\n", " / "));
             InputField pole = g.GetComponent<InputField>();
             if (pole) Console.WriteLine("  " + Sciezka(g.transform) + ": [" + pole.text + "]");
+        }
+        foreach (GameObject g in Silnik.Obiekty().Where(g => g.activeInHierarchy))
+        {
+            Image obraz = g.GetComponent<Image>();
+            if (obraz && obraz.enabled)
+                Console.WriteLine("  " + Sciezka(g.transform) + ": image" + (obraz.color.Equals(Color.white) ? "" : " " + (Color32)obraz.color));
         }
         foreach (Exception e in Silnik.bledy) Console.WriteLine("! " + e.Message);
         Silnik.bledy.Clear();

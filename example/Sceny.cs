@@ -71,7 +71,7 @@ public static class Sceny
 
     /// <summary>
     /// One piece, authored 36 times larger than a grid cell: child 0 is its box; start/finish
-    /// pieces have "Punkt" and a "Bramka" trigger, a checkpoint a "Bramka".
+    /// and checkpoint pieces have a "Punkt" and a "Bramka" trigger.
     /// </summary>
     static GameObject Element(string nazwa, Material material, string wyzwalacz = null, int warstwa = 0)
     {
@@ -79,15 +79,18 @@ public static class Sceny
         g.transform.localScale = Vector3.one * 36;
         GameObject model = Pudlo("Model", g.transform, Vector3.zero, new Vector3(1, 0.05f, 1), material, true);
         model.layer = warstwa;
-        if (nazwa.StartsWith("x")) Pudlo("Punkt", g.transform, new Vector3(0, 0.06f, 0), Vector3.one, null, false);
-        if (nazwa.StartsWith("x") || nazwa.StartsWith("y")) Wyzwalacz("Bramka", g.transform);
+        if (nazwa.StartsWith("x") || nazwa.StartsWith("y"))
+        {
+            Pudlo("Punkt", g.transform, new Vector3(0, 0.06f, 0), Vector3.one, null, false);
+            Wyzwalacz("Bramka", g.transform);
+        }
         if (wyzwalacz != null) Wyzwalacz(wyzwalacz, g.transform);
         return Silnik.Prefab(g);
     }
 
     /// <summary>
-    /// The index list that the editor and the race share: Stadion from 0, 32 to a tab (mud
-    /// 32-61); Kanion from 128, 50 to a tab (128-177 only on 0, 317-325 never on 0).
+    /// The index list that the editor and the race share: Stadion from 0, four tabs of 32 (mud
+    /// 32-61); Kanion from 128, four tabs of 50 (128-177 only on 0, 317-325 never on 0).
     /// </summary>
     public static GameObject[] Elementy(Material[] kanion)
     {
@@ -101,6 +104,8 @@ public static class Sceny
         e[5] = Element("TurboPas", beton, "Turbo");
         e[6] = Element("SlowPas", beton, "Slow");
         for (int i = 32; i < 37; i++) e[i] = Element("Bloto" + i, Material("Bloto"), null, warstwaBlota);
+        foreach (int poczatek in new[] { 64, 96 })
+            for (int i = poczatek; i < poczatek + 5; i++) e[i] = Element("Beton" + i, beton);
         e[128] = Element("Pustynia", kanion[0]);
         e[129] = Element("x0Kanion", kanion[1]);
         e[130] = Element("x1Kanion", kanion[1]);
@@ -136,15 +141,16 @@ public static class Sceny
         okno[0] = Obiekt("Glowne", m, false);
         foreach (string s in new[] { "Play", "Editor", "Paint", "Options", "Facebook", "Exit" }) Napis(s, okno[0].transform, s);
         okno[1] = Obiekt("Tryb", m, false);
-        foreach (string s in new[] { "Stadion", "Kanion", "Wlasne" }) Napis(s, okno[1].transform, s);
+        foreach (string s in new[] { "Beginner", "Normal", "Pro", "Hardcore" }) Napis(s, okno[1].transform, s);
+        Napis("Wlasne", okno[1].transform, "Own");
         okno[2] = Obiekt("Typ", m, false);
-        foreach (string s in new[] { "Beginner", "Pro", "Hardcore", "Own" }) Napis(s, okno[2].transform, s);
+        foreach (string s in new[] { "Stadion", "Kanion" }) Napis(s, okno[2].transform, s);
 
         okno[3] = Obiekt("Mapa", m, false);
         Image wzor = Obiekt("Okno", okno[3].transform, false).AddComponent<Image>();
         Napis("Nazwa", wzor.transform);
         for (int i = 0; i < 3; i++) Obrazek("Gwiazda" + i, wzor.transform).enabled = false;
-        Obiekt("Klodka", wzor.transform, false);
+        Obrazek("Klodka", wzor.transform).gameObject.SetActive(false);
         Obrazek("Dostep", wzor.transform).gameObject.SetActive(false);
 
         okno[4] = Obiekt("Udostepnij", m, false);
@@ -245,14 +251,14 @@ public static class Sceny
         Pudlo("SiatkaTerenu", null, Vector3.zero, Vector3.one, Material("Siatka"), false);
         GameObject swobodna = Obiekt("KameraSwobodna", null, false);
         swobodna.AddComponent<Camera>();
-        GameObject przycisk = Obiekt("Postaw");
+        GameObject przycisk = Obrazek("Postaw", null).gameObject;
 
         Transform canvas = Obiekt("Canvas").transform;
         Transform panel = Obiekt("Edytor", canvas).transform;
         Napis("AktualnyKat", panel, "0°");
         Napis("AktualnaWysokosc", panel);
         Obrazek("Kwadrat", canvas);
-        Zakladki(canvas, "Stadion", 2);
+        Zakladki(canvas, "Stadion", 4);
         Zakladki(canvas, "Kanion", 4);
 
         GameObject[] okno = new GameObject[13];

@@ -8,17 +8,11 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
         public float distance;
         public Transform transform => collider ? collider.transform : null;
     }
 
-    public class Collision
-    {
-        public Collider collider;
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-    }
+    public class Collision { }
 
     static class Kolizje
     {
@@ -44,11 +38,9 @@ namespace UnityEngine
             Ray ray = new Ray(poczatek, kierunek);
             foreach (Collider c in Kolizje.Sceny(maska))
                 if (c.bounds.IntersectRay(ray, out float d) && d <= zasieg && (!trafienie.collider || d < trafienie.distance))
-                    trafienie = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+                    trafienie = new RaycastHit { collider = c, distance = d };
             return trafienie.collider;
         }
-
-        public static bool Raycast(Vector3 poczatek, Vector3 kierunek, out RaycastHit trafienie, float zasieg) => Raycast(poczatek, kierunek, out trafienie, zasieg, DefaultRaycastLayers);
 
         public static RaycastHit[] BoxCastAll(Vector3 srodek, Vector3 polowa, Vector3 kierunek, Quaternion obrot, float zasieg)
         {
@@ -59,7 +51,7 @@ namespace UnityEngine
             {
                 Bounds b = c.bounds;
                 b.extents += pudlo;
-                if (b.IntersectRay(ray, out float d) && d <= zasieg) wynik.Add(new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) });
+                if (b.IntersectRay(ray, out float d) && d <= zasieg) wynik.Add(new RaycastHit { collider = c, distance = d });
             }
             return wynik.ToArray();
         }
@@ -113,7 +105,7 @@ namespace UnityEngine
     public class WheelCollider : Collider
     {
         public float mass = 20, radius = 0.5f, suspensionDistance = 0.3f, wheelDampingRate = 0.25f;
-        public float motorTorque, brakeTorque, steerAngle, rpm;
+        public float motorTorque, steerAngle, rpm;
         public JointSpring suspensionSpring;
         public WheelFrictionCurve forwardFriction, sidewaysFriction;
 
@@ -141,7 +133,6 @@ namespace UnityEngine
     {
         public float mass = 1;
         public Vector3 centerOfMass, velocity, angularVelocity;
-        public bool isKinematic, useGravity = true;
     }
 
     public class Joint : Component

@@ -49,7 +49,6 @@ namespace UnityEngine
         public Shader shader;
         public Texture mainTexture;
         public Color color = Color.white;
-        public List<string> slowaKluczowe = new List<string>();
 
         public Material(Shader shader) { this.shader = shader; }
         public Material(Material zrodlo)
@@ -58,9 +57,9 @@ namespace UnityEngine
             shader = zrodlo.shader;
             mainTexture = zrodlo.mainTexture;
             color = zrodlo.color;
-            slowaKluczowe = new List<string>(zrodlo.slowaKluczowe);
         }
-        public void EnableKeyword(string s) { if (!slowaKluczowe.Contains(s)) slowaKluczowe.Add(s); }
+        // Shader keywords only choose among a shader's variants when drawing.
+        public void EnableKeyword(string s) { }
     }
 
     public class Renderer : Component
@@ -70,8 +69,6 @@ namespace UnityEngine
         [Wewnetrzne] HashSet<Material> wlasne = new HashSet<Material>();
 
         internal override void PoKlonowaniu() => wlasne = new HashSet<Material>();
-
-        public Material sharedMaterial { get => sharedMaterials.FirstOrDefault(); set => sharedMaterials = new[] { value }; }
 
         // Reading gives this renderer's own copies, "<name> (Instance)".
         public Material[] materials

@@ -144,7 +144,6 @@ namespace UnityEngine
         public bool activeInHierarchy => aktywny && !zniszczony && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
         public void SetActive(bool wartosc) => aktywny = wartosc;
         internal void UstawAktywny(bool wartosc) => aktywny = wartosc;
-        public bool CompareTag(string t) => tag == t;
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type typ)
@@ -180,7 +179,6 @@ namespace UnityEngine
         }
 
         public static GameObject FindGameObjectWithTag(string t) => Scena.FirstOrDefault(g => g.tag == t);
-        public static GameObject FindWithTag(string t) => FindGameObjectWithTag(t);
         public static GameObject[] FindGameObjectsWithTag(string t) => Scena.Where(g => g.tag == t).ToArray();
     }
 
@@ -226,8 +224,6 @@ namespace UnityEngine
             }
         }
     }
-
-    public enum Space { World, Self }
 
     public class Transform : Component, IEnumerable
     {
@@ -285,11 +281,9 @@ namespace UnityEngine
         public Vector3 up => rotation * Vector3.up;
 
         public void Translate(Vector3 o) => position += rotation * o;
-        public void Translate(Vector3 o, Space s) => position += s == Space.Self ? rotation * o : o;
 
         public int childCount => dzieci.Count;
         public Transform GetChild(int i) => dzieci[i];
-        public int GetSiblingIndex() => rodzic?.dzieci.IndexOf(this) ?? 0;
         public void SetSiblingIndex(int i)
         {
             if (rodzic is null) return;
@@ -351,8 +345,6 @@ namespace UnityEngine
         }
 
         public void StopAllCoroutines() => Silnik.korutyny.RemoveAll(k => k.wlasciciel == this);
-
-        public static void print(object o) => Debug.Log(o);
     }
 }
 

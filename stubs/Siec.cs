@@ -54,7 +54,6 @@ namespace UnityEngine.Networking
     public class NetworkClient
     {
         public static bool active;
-        public bool isConnected;
 
         /// <summary>In one process a client joins that process's server; the objects not yet taken are the client's.</summary>
         public void Connect(string adres, int port)
@@ -63,7 +62,7 @@ namespace UnityEngine.Networking
             NetworkConnection polaczenie = new NetworkConnection { connectionId = 1, isReady = true };
             NetworkServer.connections.Add(polaczenie);
             NetworkIdentity.Przypisz(polaczenie);
-            isConnected = active = true;
+            active = true;
         }
     }
 
@@ -73,7 +72,7 @@ namespace UnityEngine.Networking
         public static NetworkClient ConnectLocalServer()
         {
             NetworkClient.active = true;
-            return new NetworkClient { isConnected = true };
+            return new NetworkClient();
         }
     }
 
@@ -115,7 +114,12 @@ namespace UnityEngine.Networking
 
         // Every copy of the object with this netId on a client (the host's own included) gets an RPC; the server's copy gets a Command.
         protected void SendRPCInternal(NetworkWriter writer, int kanal, string nazwa) => Dostarcz(writer, rpc, n => n.polaczenie != null);
-        protected void SendCommandInternal(NetworkWriter writer, int kanal, string nazwa) => Dostarcz(writer, komendy, n => n.polaczenie != null && n.polaczenie.connectionId == 0);
+        // As in UNet, a client sends a Command only for an object it has authority over.
+        protected void SendCommandInternal(NetworkWriter writer, int kanal, string nazwa)
+        {
+            if (hasAuthority) Dostarcz(writer, komendy, n => n.polaczenie != null && n.polaczenie.connectionId == 0);
+            else Debug.LogWarning("Trying to send command for object without authority: " + nazwa);
+        }
 
         static void Dostarcz(NetworkWriter writer, Dictionary<int, CmdDelegate> obsluga, Func<NetworkIdentity, bool> odbiorca)
         {
@@ -128,15 +132,19 @@ namespace UnityEngine.Networking
             int poczatek = naglowek.pozycja;
             List<NetworkBehaviour> cele = Silnik.Obiekty().SelectMany(g => g.komponenty.OfType<NetworkBehaviour>())
                 .Where(b => !b.zniszczony && b.Tozsamosc && b.Tozsamosc.netId == id && odbiorca(b.Tozsamosc)).ToList();
+            // As in UNet, a receiver's error is the receiver's: logged, and the sender goes on.
             foreach (NetworkBehaviour cel in cele)
-                obsluga[hash](cel, new NetworkReader(bajty) { pozycja = poczatek });
+            {
+                try { obsluga[hash](cel, new NetworkReader(bajty) { pozycja = poczatek }); }
+                catch (Exception e) { Silnik.Zglos(e); }
+            }
         }
     }
 
+    // Its checksum only tells peers of other builds apart.
     public static class NetworkCRC
     {
-        public static Dictionary<string, int> zachowania = new Dictionary<string, int>();
-        public static void RegisterBehaviour(string nazwa, int kanal) => zachowania[nazwa] = kanal;
+        public static void RegisterBehaviour(string nazwa, int kanal) { }
     }
 
     public class NetworkWriter

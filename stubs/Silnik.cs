@@ -30,15 +30,16 @@ namespace UnityEngine
         /// <summary>The live scene objects, inactive ones too, in the order they were made.</summary>
         public static List<GameObject> Obiekty() => obiekty.Where(g => !g.zniszczony && !g.prefab).ToList();
 
-        /// <summary>A scene object by its full path from the root, inactive ones too.</summary>
+        /// <summary>A scene object by its full path from the root, inactive ones too; a step naming no child takes the child at that index.</summary>
         public static GameObject Szukaj(string sciezka)
         {
-            string[] czesci = sciezka.Split(new[] { '/' }, 2);
+            string[] czesci = sciezka.Split('/');
             foreach (GameObject g in Obiekty())
             {
                 if (g.transform.parent || g.name != czesci[0]) continue;
-                if (czesci.Length == 1) return g;
-                Transform t = g.transform.Find(czesci[1]);
+                Transform t = g.transform;
+                for (int i = 1; i < czesci.Length && t; i++)
+                    t = t.Find(czesci[i]) ?? (int.TryParse(czesci[i], out int n) && n >= 0 && n < t.childCount ? t.GetChild(n) : null);
                 if (t) return t.gameObject;
             }
             return null;
@@ -76,7 +77,6 @@ namespace UnityEngine
             klatka++;
             Time.deltaTime = Time.krok * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.unscaledDeltaTime = Time.krok;
 
             Wywolaj("Start");
             akumulator += Time.krok * Time.timeScale;
@@ -106,15 +106,16 @@ namespace UnityEngine
 
         static void Wywolaj(string nazwa)
         {
+            // A behaviour that Destroy was called on gets no more messages.
             foreach (MonoBehaviour m in Skrypty())
             {
-                if (m.zniszczony || !m.isActiveAndEnabled) continue;
+                if (m.zniszczony || !m.isActiveAndEnabled || doZniszczenia.Contains(m)) continue;
                 if (!m.wystartowany)
                 {
                     m.wystartowany = true;
                     Uruchom(m, "Start");
                 }
-                if (nazwa != "Start" && !m.zniszczony) Uruchom(m, nazwa);
+                if (nazwa != "Start" && !m.zniszczony && !doZniszczenia.Contains(m)) Uruchom(m, nazwa);
             }
         }
 
@@ -206,7 +207,6 @@ namespace UnityEngine
         /// <summary>The host's frame: 50 frames a second, one physics step each at timeScale 1.</summary>
         public static float krok = 0.02f;
         public static float deltaTime;
-        public static float unscaledDeltaTime;
         public static float fixedDeltaTime = 0.02f;
         public static float time;
         public static float timeScale = 1;

@@ -17,11 +17,6 @@ namespace UnityEngine.UI
         public Sprite sprite;
     }
 
-    public class RawImage : Graphic
-    {
-        public Texture texture;
-    }
-
     public class InputField : Behaviour
     {
         /// <summary>The Text that shows what is typed.</summary>

@@ -27,7 +27,6 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 forward => new Vector3(0, 0, 1);
@@ -144,7 +143,6 @@ namespace UnityEngine
         public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
         public static implicit operator Color32(Color c) => new Color32(Bajt(c.r), Bajt(c.g), Bajt(c.b), Bajt(c.a));
         static byte Bajt(float f) => (byte)Math.Round(Mathf.Clamp01(f) * 255);
-        public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
     }
 
     public struct Color32
@@ -158,7 +156,6 @@ namespace UnityEngine
     {
         public Vector3 center, extents;
         public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size / 2; }
-        public Vector3 size => extents * 2;
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
 
@@ -222,7 +219,6 @@ namespace UnityEngine
         public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven);
         public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
         public static float Abs(float f) => Math.Abs(f);
-        public static int Abs(int i) => Math.Abs(i);
         public static float Clamp(float f, float min, float max) => f < min ? min : f > max ? max : f;
         public static int Clamp(int f, int min, int max) => f < min ? min : f > max ? max : f;
         public static float Clamp01(float f) => Clamp(f, 0, 1);
@@ -240,6 +236,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object wiadomosc) => System.Diagnostics.Trace.WriteLine(wiadomosc);
+        public static void LogWarning(object wiadomosc) => Console.Error.WriteLine("Warning: " + wiadomosc);
         public static void LogError(object wiadomosc) => Console.Error.WriteLine("Error: " + wiadomosc);
     }
 }

@@ -17,7 +17,7 @@ namespace UnityEngine
         public TouchPhase phase;
     }
 
-    public enum KeyCode { None, Escape, Return, Space, Y, A, X }
+    public enum KeyCode { Escape }
 
     public static class Input
     {
@@ -57,7 +57,6 @@ namespace UnityEngine
 
         public static int touchCount => dotkniecia.Count;
         public static Touch GetTouch(int i) => dotkniecia[i];
-        public static bool GetKey(KeyCode k) => Wcisniety(k);
         public static bool GetKeyDown(KeyCode k) => Wcisnieto(k);
         public static bool GetMouseButton(int i) => Wcisniety(i);
         public static bool GetMouseButtonDown(int i) => Wcisnieto(i);
@@ -72,7 +71,7 @@ namespace UnityEngine
         public static float dpi;
     }
 
-    public enum SystemLanguage { English, Polish, Unknown }
+    public enum SystemLanguage { English, Polish }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application
@@ -116,16 +115,12 @@ namespace UnityEngine
 
         static void Zapisz() => File.WriteAllText(plik, JsonSerializer.Serialize(D));
 
-        public static string GetString(string klucz) => GetString(klucz, "");
-        public static string GetString(string klucz, string domyslna) => D.Napisy.TryGetValue(klucz, out string w) ? w : domyslna;
-        public static int GetInt(string klucz) => GetInt(klucz, 0);
-        public static int GetInt(string klucz, int domyslna) => D.Liczby.TryGetValue(klucz, out int w) ? w : domyslna;
+        public static string GetString(string klucz) => D.Napisy.TryGetValue(klucz, out string w) ? w : "";
+        public static int GetInt(string klucz) => D.Liczby.TryGetValue(klucz, out int w) ? w : 0;
         public static void SetString(string klucz, string w) { D.Liczby.Remove(klucz); D.Napisy[klucz] = w; Zapisz(); }
         public static void SetInt(string klucz, int w) { D.Napisy.Remove(klucz); D.Liczby[klucz] = w; Zapisz(); }
         public static bool HasKey(string klucz) => D.Napisy.ContainsKey(klucz) || D.Liczby.ContainsKey(klucz);
         public static void DeleteKey(string klucz) { D.Napisy.Remove(klucz); D.Liczby.Remove(klucz); Zapisz(); }
-        public static void DeleteAll() { D.Napisy.Clear(); D.Liczby.Clear(); Zapisz(); }
-        public static void Save() => Zapisz();
     }
 
     public class TextAsset : Object

@@ -59,10 +59,10 @@ public abstract class Scena : IDisposable
     protected static GameObject Auto() => GameObject.FindGameObjectsWithTag("Player").First(g => g.GetComponent<Fizyka>());
 
     /// <summary>From the menu into the race on the map at that place of the list.</summary>
-    protected void Wyscig(string teren, string typ, int mapa)
+    protected void Wyscig(string teren, string typ, int mapa, string tryb = "single")
     {
         Wczytaj(0);
-        Polecenia("nacisnij Menu.Tryb single", "nacisnij Menu.Typ " + typ, "nacisnij Menu.MenuMap " + teren,
+        Polecenia("nacisnij Menu.Tryb " + tryb, "nacisnij Menu.Typ " + typ, "nacisnij Menu.MenuMap " + teren,
             "nacisnij Menu.WlaczMape Menu/Mapa/" + mapa, "nacisnij Menu.WlaczMape Menu/Mapa/" + mapa, "klatki 1");
         Assert.Equal(2, Silnik.scena);
     }

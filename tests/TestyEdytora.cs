@@ -96,7 +96,7 @@ public class TestyEdytora : Scena
         foreach (var (i, nazwa) in new[] { (0, "a1x"), (1, "b2x"), (2, "c3x") })
         {
             PlayerPrefs.SetString("Stadion" + i, nazwa);
-            File.WriteAllText(nazwa + ".txt", "1;0;1;0;0;1;1;\n" + i + ";0;0;0;0;\n");
+            File.WriteAllText(nazwa + ".txt", "1;" + i + ";1;0;0;1;1;\n" + i + ";0;0;0;0;\n");
         }
         Wczytaj(1);
         edytor = Skrypt<Edytor>();
@@ -113,18 +113,21 @@ public class TestyEdytora : Scena
         Polecenia("nacisnij Edytor.AkcjaMapa Canvas/Mapy/Lista/c3x", "nacisnij Edytor.WczytajMape");
         Assert.Equal(new[] { "2" }, Elementy());
         Assert.True(Obiekt("Canvas/Edycja").activeSelf);
+        // The laps come back with the map.
+        Polecenia("nacisnij Edytor.Wyjdz");
+        Assert.StartsWith("1;2;", File.ReadAllText("c3x.txt"));
     }
 
     [Fact]
     public void WyborElementuPodgladIPrzycisk()
     {
         Nowa("Stadion");
-        Wybierz("Stadion", 1, 2);
-        Assert.Equal(34, edytor.wybranyObiekt);
-        Transform podglad = Silnik.Obiekty().Last(g => g.name == "Bloto34(Clone)").transform;
+        Wybierz("Stadion", 3, 2);
+        Assert.Equal(98, edytor.wybranyObiekt);
+        Transform podglad = Silnik.Obiekty().Last(g => g.name == "Beton98(Clone)").transform;
         Assert.Equal(Vector3.one, podglad.localScale);
         Assert.Equal(podglad.position.x + 1, edytor.przycisk.position.x);
-        Assert.NotNull(Obiekt("Canvas/Stadion/Stadion1/Kwadrat"));
+        Assert.NotNull(Obiekt("Canvas/Stadion/Stadion3/Kwadrat"));
         Postaw(2, 1);
         Assert.Equal(new Vector3(2, -0.0125f, 1), podglad.position);
         Assert.Equal(new Vector3(3, -0.0025f, 1), edytor.przycisk.position);
@@ -219,9 +222,11 @@ public class TestyEdytora : Scena
         Polecenia("nacisnij Edytor.Obrot 90");
         Assert.Equal("0°", Tekst("Canvas/Edytor/AktualnyKat"));
 
-        Polecenia("nacisnij Edytor.Wysokosc -0.5");
+        Polecenia("nacisnij Edytor.Wysokosc -0.5", "nacisnij Edytor.Wysokosc -0.5");
         Assert.Equal("Can't go any deeper", Blad());
-        Polecenia("klawisz Escape", "nacisnij Edytor.Wysokosc 0.5");
+        Polecenia("klawisz Escape");
+        Assert.True(Obiekt("Canvas/Edycja").activeSelf);
+        Polecenia("nacisnij Edytor.Wysokosc 0.5");
         Assert.Equal(10.5f, edytor.transform.position.y, 4);
         Assert.StartsWith("1\n", Tekst("Canvas/Edytor/AktualnaWysokosc"));
     }

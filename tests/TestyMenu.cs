@@ -60,6 +60,9 @@ public class TestyMenu : Scena
         Polecenia("nacisnij Menu.Malowanie true");
         Assert.False(Obiekt("Ziemia").activeSelf);
         Assert.False(Obiekt("Tlo").activeSelf);
+        // Escape after painting keeps the main menu.
+        Polecenia("nacisnij Menu.WprowadzZmiany true", "klawisz Escape");
+        Assert.True(menu.okno[0].activeSelf);
 
         Text play = Obiekt("Menu/Glowne/Play").GetComponent<Text>(), exit = Obiekt("Menu/Glowne/Exit").GetComponent<Text>();
         menu.Enter(play);
@@ -112,6 +115,8 @@ public class TestyMenu : Scena
     [Fact]
     public void ListaMapSortowanaZKlodkaGwiazdkamiIPrzewijaniem()
     {
+        // Tor2 raced in 35 s; Tor1 never raced.
+        File.WriteAllText("Tor2.txt", "1;0;0;0;-1;1;1;\n0;0;0;0;0;\n50\n40\n30\n35\n");
         Wczytaj(0);
         Polecenia("nacisnij Menu.Tryb single", "nacisnij Menu.Typ B", "nacisnij Menu.MenuMap Stadion");
         Assert.Equal(new Vector3(-310, 300, 0), Obiekt("Menu/Mapa/0").transform.localPosition);
@@ -119,8 +124,9 @@ public class TestyMenu : Scena
         Assert.False(Obiekt("Menu/Mapa/0/Klodka").activeSelf);
         Assert.True(Obiekt("Menu/Mapa/1/Klodka").activeSelf);
         Assert.False(Obiekt("Menu/Mapa/1").GetComponent<Image>().raycastTarget);
-        Assert.Equal(new[] { true, false, false }, Enumerable.Range(1, 3).Select(i => Obiekt("Menu/Mapa/0").transform.GetChild(i).GetComponent<Image>().enabled));
-        Assert.All(Enumerable.Range(1, 3), i => Assert.True(Obiekt("Menu/Mapa/1").transform.GetChild(i).GetComponent<Image>().enabled));
+        bool[] Gwiazdy(int mapa) => Enumerable.Range(1, 3).Select(i => Obiekt("Menu/Mapa/" + mapa).transform.GetChild(i).GetComponent<Image>().enabled).ToArray();
+        Assert.Equal(new[] { false, false, false }, Gwiazdy(0));
+        Assert.Equal(new[] { true, true, false }, Gwiazdy(1));
         Assert.False(Obiekt("Menu/Mapa/0/Dostep").activeSelf);
 
         Polecenia("mysz 1000 400 wcisnij", "mysz 1000 350", "mysz 1000 300");
@@ -222,8 +228,8 @@ public class TestyMenu : Scena
         // Outside the palette nothing is picked: the rim keeps the saved paint's colour.
         Assert.Equal(new Color32(0, 0, 0, 255), Klik(200, 680));
         Assert.True(menu.okno[9].activeSelf);
-        // Column 1 of a mixed hue (255,15,0) is white too, not an overflow.
-        Polecenia("nacisnij Menu.Kolor Menu/Paleta/Kolory/Kolor");
+        // Column 1 of a mixed hue (255,105,0) is white too, not an overflow.
+        Polecenia("nacisnij Menu.Kolor Menu/Paleta/Kolory/7");
         Assert.Equal(new Color32(255, 255, 255, 255), Klik(310, 680));
     }
 
@@ -238,6 +244,6 @@ public class TestyMenu : Scena
         Silnik.koniec = false;
         Polecenia("nacisnij Menu.OtworzScene 1");
         Assert.Equal(1, Silnik.scena);
-        Assert.NotNull(Skrypt<Edytor>());
+        Assert.True(Obiekt("Canvas/Start").activeSelf);
     }
 }

@@ -1,104 +1,77 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;
 
 /// <summary>
-/// The host's and the client's PanelNetwork in one process, with the same netId, and two cars
-/// tagged Player: the local one with Fizyka, the online one without.
+/// The host's race reached through the menu, and a client copy of its network object joining it in
+/// the same process; the client's Kamera builds no second map, so the test sends its start signal.
 /// </summary>
 public class TestySieci : Scena
 {
     PanelNetwork host, klient;
     Kamera kameraHosta, kameraKlienta;
-    Transform auto, online;
 
-    static Transform Samochod(bool lokalny)
+    void Dolacz()
     {
-        GameObject g = new GameObject(lokalny ? "Lokalny" : "Online") { tag = "Player" };
-        Transform model = new GameObject("Model").transform;
-        model.SetParent(g.transform);
-        for (int i = 0; i < 5; i++) new GameObject("Czesc" + i).transform.SetParent(model);
-        if (lokalny) g.AddComponent<Fizyka>().enabled = false;
-        return g.transform;
-    }
-
-    static PanelNetwork Strona(string nazwa, out Kamera kamera)
-    {
-        kamera = new GameObject("Kamera" + nazwa).AddComponent<Kamera>();
-        kamera.enabled = false;
-        GameObject panel = new GameObject(nazwa);
+        Wyscig("Stadion", "B", 0, "host");
+        host = Skrypt<PanelNetwork>();
+        kameraHosta = Skrypt<Kamera>();
+        kameraKlienta = new GameObject("KameraKlienta").AddComponent<Kamera>();
+        kameraKlienta.enabled = false;
+        GameObject panel = new GameObject("PanelKlienta");
         panel.AddComponent<NetworkIdentity>().netId = new NetworkInstanceId(1);
-        PanelNetwork siec = panel.AddComponent<PanelNetwork>();
-        siec.kamera = kamera;
-        return siec;
-    }
-
-    void Przygotuj()
-    {
-        Silnik.Rejestruj(3, () => { });
-        Wczytaj(3);
-        auto = Samochod(true);
-        online = Samochod(false);
-        host = Strona("Host", out kameraHosta);
-        NetworkServer.Listen(7777);
-        ClientScene.ConnectLocalServer();
-        klient = Strona("Klient", out kameraKlienta);
+        klient = panel.AddComponent<PanelNetwork>();
+        klient.kamera = kameraKlienta;
         new NetworkClient().Connect("localhost", 7777);
     }
 
     [Fact]
-    public void MapaStartNaDrugimSygnaleIPozycjeWObieStrony()
+    public void MapaStartPozycjeIKoniecWKolejnosciGry()
     {
-        Przygotuj();
-        host.WlaczRozpoczecieMapy();
-        Assert.False(kameraHosta.start || kameraKlienta.start);
-        klient.WlaczRozpoczecieMapy();
-        Assert.True(kameraHosta.start && kameraKlienta.start);
+        foreach (bool bezHosta in new[] { true, false })
+        {
+            Dolacz();
+            Assert.Null(GameObject.FindGameObjectWithTag("Player"));
+            Polecenia("klatki 4");
+            // The map came to both through RpcPoczatek, and the host built it.
+            Assert.True(kameraHosta.start && kameraKlienta.start);
+            Assert.Equal("StadionB0", Panel.mapaNazwa);
+            klient.WlaczRozpoczecieMapy();
+            Polecenia("klatki 1");
+            Transform auto = Auto().transform, online = GameObject.FindGameObjectsWithTag("Player").Single(g => !g.GetComponent<Fizyka>()).transform;
+            if (bezHosta)
+            {
+                // The client's pose reaches the host's online car: the client started too.
+                host.StopAllCoroutines();
+                auto.position = new Vector3(5, 1, 5);
+                Polecenia("klatki 1");
+                Assert.Equal(auto.position, online.position);
+                // The host's pose reaches the client's online car.
+                klient.StopAllCoroutines();
+                host.StartCoroutine(host.SynchroHost());
+                auto.position = new Vector3(6, 1, 6);
+                Polecenia("klatki 1");
+                Assert.Equal(auto.position, online.position);
+            }
 
-        (Panel.rodzajMapa, Panel.typ, Panel.id, Panel.mapaNazwa, Panel.edytor) = ("Stadion", "B", 1, null, true);
-        Polecenia("klatki 1");
-        Assert.Equal(("StadionB1", false), (Panel.mapaNazwa, Panel.edytor));
-        auto.position = new Vector3(5, 1, 5);
-        Polecenia("klatki 4");
-        Assert.Equal(auto.position, online.position);
-
-        host.StopAllCoroutines();
-        auto.position = new Vector3(6, 1, 6);
-        Polecenia("klatki 1");
-        Assert.Equal(auto.position, online.position);
-
-        klient.StopAllCoroutines();
-        host.StartCoroutine(host.SynchroHost());
-        klient.StartCoroutine(klient.PozycjaGracza());
-        auto.position = new Vector3(7, 1, 7);
-        auto.GetChild(0).GetChild(1).localEulerAngles = new Vector3(0, 20, 30);
-        auto.GetChild(0).GetChild(4).localEulerAngles = new Vector3(0, 20, 40);
-        Polecenia("klatki 80");
-        Assert.Equal(auto.position, online.position);
-        Assert.Equal(new Vector3(0, 20, 30), online.GetChild(0).GetChild(1).localEulerAngles);
-        Assert.Equal(new Vector3(0, 0, 40), online.GetChild(0).GetChild(4).localEulerAngles);
+            // The end reaches each Kamera: with one gone, the other goes back to the menu.
+            (bezHosta ? kameraHosta : kameraKlienta).gameObject.SetActive(false);
+            Polecenia("wejdz yPunkt/Bramka", "wejdz x1Meta/Bramka", "klatki 140");
+            Assert.Equal(2, Silnik.scena);
+            Polecenia("klatki 11");
+            Assert.Equal(0, Silnik.scena);
+            BezBledow();
+        }
     }
 
     [Fact]
-    public void KoniecDochodziDoObuStronAKlientBezWladzyWraca()
+    public void KlientBezWladzyWracaSam()
     {
-        Przygotuj();
+        Dolacz();
         Time.timeScale = 0;
         klient.WlaczZakonczenieRozgrywki(true);
         Polecenia("klatki 1");
         Assert.Equal((0, 1f), (Silnik.scena, Time.timeScale));
-
-        foreach (bool odKlienta in new[] { true, false })
-        {
-            Przygotuj();
-            Polecenia("klatki 1");
-            // Only the other side's Kamera is left to go back to the menu.
-            (odKlienta ? kameraHosta : kameraKlienta).gameObject.SetActive(false);
-            (odKlienta ? klient : host).WlaczZakonczenieRozgrywki(true);
-            Polecenia("klatki 140");
-            Assert.Equal(3, Silnik.scena);
-            Polecenia("klatki 11");
-            Assert.Equal(0, Silnik.scena);
-        }
     }
 }

@@ -30,21 +30,26 @@ public class TestyWyscigu : Scena
     [Fact]
     public void MapaZCzasamiKonczySieRekordemMedalemIMenu()
     {
+        // A bronze earned on another map.
+        PlayerPrefs.SetInt("MedalStadion2", 1);
         Wyscig("Stadion", "B", 0);
         Vector3 start = Obiekt("x0Start/Punkt").transform.position;
         Assert.Equal(start, Auto().transform.position);
         Assert.Equal("Formula", Auto().name);
 
+        // The finish before the checkpoint: the race goes on.
         Polecenia("klatki 50", "wejdz x1Meta/Bramka");
-        Assert.Equal(2, Silnik.scena);
-        Polecenia("wejdz yPunkt/Bramka", "wejdz x1Meta/Bramka");
         float czas = Skrypt<Kamera>().czas;
+        Polecenia("klatki 1");
+        Assert.True(Skrypt<Kamera>().czas > czas);
+        Polecenia("wejdz yPunkt/Bramka", "wejdz x1Meta/Bramka");
+        czas = Skrypt<Kamera>().czas;
         Assert.InRange(czas, 1, 1.2f);
         Assert.Equal("00:01:" + (Mathf.RoundToInt(czas * 100) % 100).ToString("00"), Tekst("Canvas/Interfejs/Czas"));
 
         string[] linie = File.ReadAllLines("Tor1.txt");
         Assert.Equal(czas.ToString(), linie[9]);
-        Assert.Equal(1, PlayerPrefs.GetInt("MedalStadion0"));
+        Assert.Equal((1, 1), (PlayerPrefs.GetInt("MedalStadion0"), PlayerPrefs.GetInt("MedalStadion2")));
         Polecenia("klatki 151");
         Assert.Equal(0, Silnik.scena);
         Assert.True(Obiekt("Menu/Mapa").activeSelf);
@@ -233,7 +238,7 @@ public class TestyWyscigu : Scena
         Polecenia("wejdz yPunkt/Bramka");
         auto.position = new Vector3(50, 5, 50);
         Polecenia("przycisk Y");
-        Assert.Equal(Obiekt("yPunkt").transform.position, auto.position);
+        Assert.Equal(Obiekt("yPunkt/Punkt").transform.position, auto.position);
         Assert.Equal(Vector3.zero, fizyka.fizyka.velocity);
 
         Polecenia("przycisk Start");
@@ -338,7 +343,7 @@ public class TestyWyscigu : Scena
         Pole(4).text = "";
         Polecenia("nacisnij UstawieniaCzasu.Zakoncz");
         Assert.Equal(2, Silnik.scena);
-        Assert.Equal("2;0;1;0;0;1;3;\n1;0;0;0;0;\n2;0;0;2;0;\n50\n", File.ReadAllText("wlasna.txt"));
+        Assert.Equal("2;0;1;0;0;1;3;\n1;0;0;0;0;\n2;0;0;2;0;\n", File.ReadAllText("wlasna.txt"));
         Polecenia("nacisnij UstawieniaCzasu.Wyjdz");
         Assert.Equal((2, 1f, false), (Silnik.scena, Time.timeScale, Obiekt("Canvas/UstawieniaCzasu").activeSelf));
         Assert.True(Obiekt("Audio").GetComponent<AudioSource>().isPlaying);

@@ -333,6 +333,7 @@ public class Edytor : MonoBehaviour
         // The header's first field is the piece count, so pieces are read from lines 1 to count. A
         // header of "5;..." reads lines 1 to 5.
         int wyczyt = 1 + int.Parse(bufor[0]);
+        liczbaOkrazen = int.Parse(bufor[1]);
 
         for (int i = 1; i < wyczyt; i++)
         {
@@ -371,6 +372,8 @@ public class Edytor : MonoBehaviour
     public void Blad(string tekst)
     {
         blad.text = tekst;
+        // A second error keeps the error window and the window that raised the first.
+        if (stareOkno == 2) return;
         error = stareOkno;
         NoweOkno(2);
     }

@@ -59,8 +59,9 @@ public class Kamera : MonoBehaviour
         else if (Panel.multi == "client")
             new NetworkClient().Connect(Panel.adresSerwer, 7777);
 
-        // A client waits for RpcPoczatek to bring the map.
-        if (Panel.multi != "client") Zbuduj();
+        // Host and client build the map when RpcPoczatek sets start, so each sends its start
+        // signal once both are there.
+        if (Panel.multi == "single") Zbuduj();
     }
 
     void Update()
@@ -185,7 +186,7 @@ public class Kamera : MonoBehaviour
         if (noweMiejsce <= stareMiejsce) return;
         string medal = "Medal" + Panel.rodzajMapa;
         PlayerPrefs.SetInt(medal + (3 - noweMiejsce), PlayerPrefs.GetInt(medal + (3 - noweMiejsce)) + 1);
-        // A bundled map's best time was never the player's medal, so a count stays at 0 or more.
+        // An editor test ride's time earned no medal, so a count stays at 0 or more.
         if (stareMiejsce > 0 && PlayerPrefs.GetInt(medal + (3 - stareMiejsce)) > 0)
             PlayerPrefs.SetInt(medal + (3 - stareMiejsce), PlayerPrefs.GetInt(medal + (3 - stareMiejsce)) - 1);
     }
@@ -206,7 +207,6 @@ public class Kamera : MonoBehaviour
     {
         if (!gracz) return;
         Transform cel = ostatni ? ostatni.Find("Punkt") : null;
-        if (ostatni && !cel) cel = ostatni;
         gracz.position = cel ? cel.position : pozycjaMulti;
         gracz.rotation = cel ? cel.rotation : obrotMulti;
 

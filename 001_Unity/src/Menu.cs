@@ -150,7 +150,7 @@ public class Menu : MonoBehaviour
 
         if (zakoncz) //Zakończenie malowania
 		{
-			NoweOkno(0);
+			Cofnij();
 			GameObject.FindGameObjectWithTag("MegaStonka").SendMessage("Reklama"); //Reklama wyskoczy po wyjściu z edytora
 		}
 		else

@@ -38,6 +38,20 @@ public class UstawieniaCzasu : MonoBehaviour {
       if(!Application.isEditor) {
          sciezka = Application.persistentDataPath + "\\";
       }
+      string progi = "";
+      for(int i=0;i<3;i++) {
+         int[] czas = new int[3];
+         for(int j=0;j<3;j++) {
+            // An empty field stops the save here, before the file is touched, so it keeps its old
+            // lines, and the scene stays open.
+            if(wartosc[i,j].text.Length == 0) {
+               return;
+            }
+            czas[j] = int.Parse(wartosc[i,j].text);
+         }
+         float temp = kamera.PrzeliczNaDziesietne(czas);
+         progi += temp + "\n";
+      }
       StreamReader plikOdczyt = File.OpenText(sciezka + kamera.nazwaPliku + ".txt");
       string napis = plikOdczyt.ReadToEnd();
       string[] linie = napis.Split(new char[]{ '\n' });
@@ -48,20 +62,7 @@ public class UstawieniaCzasu : MonoBehaviour {
       for(int i=0;i<linie.Length-1;i++) {
          plikZapis.Write(linie[i] + "\n");
       }
-      for(int i=0;i<3;i++) {
-         int[] czas = new int[3];
-         for(int j=0;j<3;j++) {
-            // An empty field stops the save here; the file has already been rewritten with the old
-            // lines only, and the scene stays open.
-            if(wartosc[i,j].text.Length == 0) {
-               plikZapis.Close();
-               return;
-            }
-            czas[j] = int.Parse(wartosc[i,j].text);
-         }
-         float temp = kamera.PrzeliczNaDziesietne(czas);
-         plikZapis.Write(temp + "\n");
-      }
+      plikZapis.Write(progi);
       plikZapis.Write(kamera.czas + "\n");
       plikZapis.Close();
       Panel.edytor = false;
