@@ -236,13 +236,21 @@ public class TestyEdytora : Scena
     {
         Nowa("Kanion");
         Wybierz("Kanion", 1, 0);
+        Material podglad = Silnik.Obiekty().Last(g => g.name.EndsWith("(Clone)")).GetComponentInChildren<Renderer>().materials[0];
         Postaw(0, 0);
         Renderer r = Rodzic().GetChild(0).GetComponentInChildren<Renderer>();
         Polecenia("nacisnij Edytor.ZmianaAlfy");
-        Assert.Equal("Mobile/Particles/Alpha Blended", r.materials[0].shader.name);
-        Assert.All(((Texture2D)r.materials[0].mainTexture).GetPixels32(), p => Assert.Equal(180, p.a));
+        Material kopia = r.materials[0];
+        Assert.Equal("Mobile/Particles/Alpha Blended", kopia.shader.name);
+        Assert.All(((Texture2D)kopia.mainTexture).GetPixels32(), p => Assert.Equal(180, p.a));
         Polecenia("nacisnij Edytor.ZmianaAlfy");
         Assert.Same(edytor.materialyKanion[0], r.sharedMaterials[0]);
+
+        // The see-through copies go with what drops them: the restore, and the next preview.
+        Assert.False(kopia || kopia.mainTexture);
+        Wybierz("Kanion", 1, 1);
+        Assert.False(podglad || podglad.mainTexture);
+        Assert.True(edytor.materialyKanion[0].mainTexture);
     }
 
     [Fact]

@@ -72,6 +72,11 @@ public class TestyWyscigu : Scena
         Assert.Null(GameObject.Find("Canvas/Interfejs/Strzalki"));
         Assert.NotNull(GameObject.Find("Canvas/Interfejs/Pedaly"));
         Assert.Equal("Standard", fizyka.GetComponentInChildren<MeshRenderer>().material.shader.name);
+
+        // With the options cleared after the menu made the paint, the car is still set up.
+        PlayerPrefs.DeleteKey("Opcje");
+        Wczytaj(2);
+        BezBledow();
     }
 
     [Fact]
@@ -163,8 +168,11 @@ public class TestyWyscigu : Scena
         Polecenia("dotyk Moved 300 300 100 0");
         Assert.Equal(300, pad.GetChild(1).position.x, 3);
         Assert.True(fizyka.kolo[0].steerAngle > 0);
+        // Gas pressed while steering: the pad still follows its own touch.
         Polecenia("dotyk Moved 300 300 0 0 | Began 1200 100");
         Assert.Equal(100, fizyka.speed);
+        Assert.True(pad);
+        Assert.True(fizyka.kolo[0].steerAngle > 0);
         Polecenia("dotyk", "klatki 1");
         Assert.False(pad);
         Assert.False(Auto().GetComponent<Virtual>().istnieje);
@@ -182,6 +190,9 @@ public class TestyWyscigu : Scena
         Polecenia("dotyk Began 1000 100 | Began 400 100");
         Assert.Equal(-100, fizyka.speed);
         Assert.True(fizyka.kolo[0].steerAngle > 0);
+        // Straight from the right arrow to the left one: the steering turns left at once.
+        Polecenia("dotyk Moved 200 100", "klatki 1");
+        Assert.True(fizyka.kolo[0].steerAngle < 0);
 
         Sterowanie("003");
         Polecenia("przechyl 3");

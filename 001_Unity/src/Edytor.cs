@@ -21,7 +21,7 @@ public class Edytor : MonoBehaviour
         // Input deltas are scaled by 306 / dpi so drags feel the same across screens. A dpi of 0
         // is treated as scale 1.
         if (Screen.dpi != 0) dpi = 306 / Screen.dpi; else dpi = 1;
-        if (!Application.isEditor) sciezka = Application.persistentDataPath + "\\";
+        if (!Application.isEditor) sciezka = Application.persistentDataPath + "/";
 
         Transform canvas = GameObject.Find("Canvas").transform;
         zwrotTekst = canvas.Find("Edytor").Find("AktualnyKat").GetComponent<Text>();
@@ -322,7 +322,7 @@ public class Edytor : MonoBehaviour
     // wczytywanie z ostatniej pozycji (Y)
     public void WczytajMape()
     {
-        StreamReader inp_stm = File.OpenText(sciezka + PlayerPrefs.GetString(nazwaMapa + idMapy) + ".txt");
+        using StreamReader inp_stm = File.OpenText(sciezka + PlayerPrefs.GetString(nazwaMapa + idMapy) + ".txt");
 
         // odczyt pliku
         string allLines = inp_stm.ReadToEnd();
@@ -575,7 +575,8 @@ public class Edytor : MonoBehaviour
             // numer obiektu x;y;z;zwrot
             Transform nowyObiekt = rodzic.GetChild(i);
             Vector3 wektor = nowyObiekt.position;
-            float zwrot = nowyObiekt.eulerAngles.y;
+            // The yaw is rounded, as the reader parses it as an int.
+            float zwrot = Mathf.Round(nowyObiekt.eulerAngles.y);
             // y is rounded to one decimal so small drift from height steps is not saved. For
             // example, 0.4999 is written as 0.5.
             wyjscie.Write(nowyObiekt.name + ";" + wektor.x + ";" + ((Mathf.Round(wektor.y * 10)) / 10) + ";" + wektor.z + ";" + zwrot + ";\n");
@@ -692,6 +693,7 @@ public class Edytor : MonoBehaviour
         {
             // pobranie pozycji
             przesuniety = edytowany.position;
+            foreach (Renderer r in edytowany.GetComponentsInChildren<Renderer>()) ZwolnijAlfe(r.materials);
             Destroy(edytowany.gameObject);
         }
         else przesuniety.y = -0.0125f; // stanie nad terenem
@@ -740,7 +742,7 @@ public class Edytor : MonoBehaviour
             Material[] materialy = new Material[ua.materials.Length];
             for (int i = 0; i < ua.materials.Length; i++)
             {
-                if (ua.materials[i].name == "PustyniaBetonPoziom" || ua.materials[i].name == "PustyniaDroga") continue;
+                if (ua.materials[i].name == "PustyniaBetonPoziom" || ua.materials[i].name == "PustyniaDroga") { materialy[i] = ua.materials[i]; continue; }
 
                 if (kanalAlfa || ignor)
                 {
@@ -770,9 +772,23 @@ public class Edytor : MonoBehaviour
                     for (int j = 0; j < materialyKanion.Length; j++) if (materialyKanion[j].name == nazwa) { materialy[i] = materialyKanion[j]; break; }
                 }
             }
-            // Materials are only replaced when slot 0 was filled. Renderers whose first material
-            // was skipped keep their current materials.
-            if (materialy.Length > 0 && materialy[0] != null) ua.materials = materialy;
+            // Materials are only replaced on restoring, when slot 0 was filled. Skipped slots keep
+            // their own material; the dropped see-through copies are destroyed.
+            if (!(kanalAlfa || ignor) && materialy.Length > 0 && materialy[0] != null)
+            {
+                ZwolnijAlfe(Array.FindAll(ua.materials, m => Array.IndexOf(materialy, m) < 0));
+                ua.materials = materialy;
+            }
+        }
+    }
+
+    // Destroys a renderer's own material copies and the see-through textures UstawAlfe made.
+    void ZwolnijAlfe(Material[] materialy)
+    {
+        foreach (Material material in materialy)
+        {
+            if (material.shader == Shader.Find("Mobile/Particles/Alpha Blended")) Destroy(material.mainTexture);
+            Destroy(material);
         }
     }
 

@@ -246,14 +246,14 @@ public class Fizyka : MonoBehaviour
         bool mulCzas = false;
 
         // A second options character of "1" switches materials to Mobile/Diffuse.
-        if (PlayerPrefs.GetString("Opcje").Substring(1, 1) == "1") mulCzas = true;
+        if (PlayerPrefs.HasKey("Opcje") && PlayerPrefs.GetString("Opcje").Substring(1, 1) == "1") mulCzas = true;
 
         if (!wirtual || (wirtual && isLocalPlayer))
         {
             string sciezka = "";
 
             // In the editor the paint file is read relative to the working directory.
-            if (!Application.isEditor) sciezka = Application.persistentDataPath + "\\";
+            if (!Application.isEditor) sciezka = Application.persistentDataPath + "/";
 
             int zaw = 0;
             // The Pickup reads Malowanie1.png, other cars read Malowanie0.png.

@@ -106,8 +106,9 @@ public class Formula : MonoBehaviour
         else
             speed = 0;
 
-        // While stopped, no steering, wheel, body or camera update happens.
-        if (speed == 0) return;
+        // While stopped, or before Start has built the wheels, no steering, wheel, body or camera
+        // update happens.
+        if (speed == 0 || kol == null) return;
 
         int kierunek;
 

@@ -47,7 +47,7 @@ public class Kamera : MonoBehaviour
     {
         // A restart from the paused menu loads this scene at time scale 0.
         Time.timeScale = 1;
-        if (!Application.isEditor) sciezka = Application.persistentDataPath + "\\";
+        if (!Application.isEditor) sciezka = Application.persistentDataPath + "/";
         czasTekst = GameObject.Find("Canvas").transform.GetChild(0).Find("Czas").GetComponent<Text>();
 
         // UNet's default port; a client joins the address saved by Menu.Klient.
@@ -96,8 +96,8 @@ public class Kamera : MonoBehaviour
         for (int i = 1; i <= int.Parse(naglowek[0]); i++)
             panel.TworzPola(linie[i]);
 
-        // The Standard shader option ("0") shows the canyon in HD.
-        if (Panel.rodzajMapa == "Kanion" && PlayerPrefs.GetString("Opcje").Substring(1, 1) == "0")
+        // The Standard shader option ("0", also before any option is saved) shows the canyon in HD.
+        if (Panel.rodzajMapa == "Kanion" && (!PlayerPrefs.HasKey("Opcje") || PlayerPrefs.GetString("Opcje").Substring(1, 1) == "0"))
             foreach (GameObject obiekt in panel.kanionObiekty)
                 panel.Podmiana(obiekt.GetComponentsInChildren<Renderer>());
 

@@ -42,7 +42,7 @@ public class Menu : MonoBehaviour
     public void Start() //Wykonuje się na start
 	{
 		if (Application.isEditor == false) //Zapisanie ścieżki do folderu z zasobami jeżeli nie uruchomiono programu z przez unity
-			sciezka = Application.persistentDataPath + "\\";
+			sciezka = Application.persistentDataPath + "/";
 
         // The "Opcje" string holds one digit per option. Index 0 is sound (0 plays). Index 1 is
         // the shader (1 means Mobile/Diffuse). Index 2 is the control scheme index. With "004" the
@@ -443,7 +443,7 @@ public class Menu : MonoBehaviour
 				}
 
 				//Pobranie danych z pliku txt
-				StreamReader fileReader = File.OpenText(sciezka + name + ".txt");
+				using StreamReader fileReader = File.OpenText(sciezka + name + ".txt");
 				string d = fileReader.ReadToEnd();
 				string[] dane = d.Split('\n');
 				// The first line is ';'-separated. Field 0 gives how many lines come before the
@@ -515,9 +515,9 @@ public class Menu : MonoBehaviour
         if (!Input.GetMouseButtonDown(0) && Input.GetMouseButton(0) && Mathf.Abs(ruch) > 2 && myszka.x > Screen.width / 2)
         {
             int poczatek = mapy.Length;
-            // Scrolling stops when the first item is already below 300 while moving down, or the
-            // last item is already above -300 while moving up.
-            if ((mapy[0].localPosition.y < 300 && ruch < 0) || (mapy[poczatek - 1].localPosition.y > -300 && ruch > 0)) //Krańce listy
+            // Scrolling stops when the list is empty, the first item is already below 300 while
+            // moving down, or the last item is already above -300 while moving up.
+            if (poczatek == 0 || (mapy[0].localPosition.y < 300 && ruch < 0) || (mapy[poczatek - 1].localPosition.y > -300 && ruch > 0)) //Krańce listy
             {
                 staraPozycja = myszka.y;
                 return;

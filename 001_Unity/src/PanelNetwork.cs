@@ -43,14 +43,14 @@ public partial class PanelNetwork : NetworkBehaviour
 		{
 			this.GetComponent<NetworkIdentity>().AssignClientAuthority(NetworkServer.connections[1]);
 			CallRpcPoczatek(Panel.rodzajMapa, Panel.typ, Panel.id);
+			wyslanoMape = true;
 		}
 	}
 	[ClientRpc]
 	public virtual void RpcPoczatek(string rodzajMapa, string typ, int id)
 	{
 		kamera.start = true;
-		// Set inside the RPC, which the host also receives, so the host stops resending from
-		// Update.
+		// The host already set it when sending; a client's copy never sends.
 		wyslanoMape = true;
 		Panel.rodzajMapa = rodzajMapa;
 		Panel.typ = typ;

@@ -36,7 +36,7 @@ public class UstawieniaCzasu : MonoBehaviour {
    public virtual void Zakoncz () {
       string sciezka = "";
       if(!Application.isEditor) {
-         sciezka = Application.persistentDataPath + "\\";
+         sciezka = Application.persistentDataPath + "/";
       }
       string progi = "";
       for(int i=0;i<3;i++) {

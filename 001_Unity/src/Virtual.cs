@@ -30,8 +30,8 @@ public class Virtual : MonoBehaviour
             Touch touch = Input.GetTouch(i);
             Vector3 touchpos = Camera.main.ScreenToViewportPoint(touch.position);
 
-            // At most one pad exists, created by a touch starting in the left three quarters. Any
-            // later new touch bumps the pad's touch index by one.
+            // At most one pad exists, created by a touch starting in the left three quarters. A
+            // later new touch before the pad's own in the list bumps the pad's touch index by one.
             if (touch.phase == TouchPhase.Began)
             {
                 if (!istnieje && touchpos.x < 0.75f)
@@ -50,10 +50,10 @@ public class Virtual : MonoBehaviour
                     skrypt.fizyka = fizyka;
                     skrypt.panel = this;
                 }
-                else if (istnieje)
+                else if (istnieje && i <= skrypt.x)
                     skrypt.x++;
             }
-            else if (touch.phase == TouchPhase.Ended && istnieje && skrypt.x > 0 && skrypt.x != i)
+            else if (touch.phase == TouchPhase.Ended && istnieje && i < skrypt.x)
                 StartCoroutine(X());
 
             //GAZ,HAMULEC
@@ -65,7 +65,8 @@ public class Virtual : MonoBehaviour
     }
 
     /// <summary>
-    /// Another touch ended, so the pad's index drops by one after this frame's updates have run.
+    /// A touch before the pad's own ended, so the pad's index drops by one after this frame's
+    /// updates have run.
     /// </summary>
     IEnumerator X()
     {

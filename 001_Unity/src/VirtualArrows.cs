@@ -23,9 +23,10 @@ public class VirtualArrows : MonoBehaviour {
 			pozycja = Camera.main.ScreenToViewportPoint(Input.GetTouch(i).position);
 			if(pozycja.y <= 0.4f) {
 				if(pozycja.x < 0.22f) {
-					// A fresh press jumps straight to 0.6 lock, then grows by 0.25 per second up
-					// to the limit of 1.
-					if(obrot == 0) {
+					// A fresh press, or the frame's first steering touch after steering the other
+					// way, jumps straight to 0.6 lock, then grows by 0.25 per second up to the
+					// limit of 1.
+					if(obrot == 0 || !skret && obrot > 0) {
 						obrot = -0.6f;
 					} else {
 						obrot -= Time.deltaTime * 0.25f;
@@ -33,7 +34,7 @@ public class VirtualArrows : MonoBehaviour {
 					skret = true;
 					if(obrot < -1) obrot = -1;
 				} else if(pozycja.x > 0.22f && pozycja.x < 0.44f) {
-					if(obrot == 0) {
+					if(obrot == 0 || !skret && obrot < 0) {
 						obrot = 0.6f;
 					} else {
 						obrot += Time.deltaTime * 0.25f;

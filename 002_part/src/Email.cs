@@ -13,13 +13,13 @@ public class Email : MonoBehaviour
 	public string serwer = "smtp.wp.pl";
 
 	public void Wyslij(string nazwaMapy, string autor, string zawartosc){
-		MailMessage mail = new MailMessage ();
+		using MailMessage mail = new MailMessage ();
 		mail.From = new MailAddress("sender@mail.example");
 		mail.To.Add ("maps@mail.example");
 		mail.Subject = "Autor: "+autor+" Nazwa: "+nazwaMapy;
 		mail.Body = zawartosc;
 
-		SmtpClient smtpClient = new SmtpClient (serwer);
+		using SmtpClient smtpClient = new SmtpClient (serwer);
 		smtpClient.Port = 587;
 		smtpClient.Credentials = new System.Net.NetworkCredential ("sender@mail.example", "<SMTP_PASSWORD>");
 		smtpClient.EnableSsl = true;
