@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang;
 using UnityEngine;
 using UnityEngine.Networking;
 [Serializable]
@@ -56,8 +55,7 @@ public partial class PanelNetwork : NetworkBehaviour
 		Panel.typ = typ;
 		Panel.edytor = false;
 		Panel.id = id;
-		// Boo addition joins the strings and the number, e.g. "a" + "b" + 3 gives "ab3".
-		Panel.mapaNazwa = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(rodzajMapa, typ), id);
+		Panel.mapaNazwa = rodzajMapa + typ + id;
 		this.StartCoroutine(ZnajdzGracz());
 	}
 	public virtual IEnumerator ZnajdzGracz()
@@ -71,7 +69,7 @@ public partial class PanelNetwork : NetworkBehaviour
 		{
 			GameObject obiekt = gracze[j];
 			// The car without Fizyka is the remote one; the one with it is driven locally.
-			if (!((Fizyka)obiekt.GetComponent(typeof(Fizyka))))
+			if (!obiekt.GetComponent<Fizyka>())
 				graczOnline = obiekt.transform;
 			else
 				gracz = obiekt.transform;
@@ -212,7 +210,7 @@ public partial class PanelNetwork : NetworkBehaviour
 		else
 		{
 			// Time scale is restored before loading, since the next scene inherits it.
-			Time.timeScale = ((float)1);
+			Time.timeScale = 1;
 			UnityEngine.SceneManagement.SceneManager.LoadScene(0);
 		}
 	}
@@ -306,7 +304,7 @@ public partial class PanelNetwork : NetworkBehaviour
 		// Message header: length placeholder, then message type 2 (RPC), handler hash and network
 		// id, followed by arguments in the order the Invoke method reads them.
 		writer.Write((short)0);
-		writer.Write(System.Convert.ToInt16(2));
+		writer.Write((short)2);
 		writer.WritePackedUInt32((uint)kRpcRpcPoczatek);
 		writer.Write(GetComponent<NetworkIdentity>().netId);
 		writer.Write(rodzajMapa);
@@ -323,13 +321,13 @@ public partial class PanelNetwork : NetworkBehaviour
 		}
 		NetworkWriter writer = new NetworkWriter();
 		writer.Write((short)0);
-		writer.Write(System.Convert.ToInt16(2));
+		writer.Write((short)2);
 		writer.WritePackedUInt32((uint)kRpcRpcSynchro);
 		writer.Write(GetComponent<NetworkIdentity>().netId);
 		writer.Write(obrot);
 		writer.Write(pozycja);
-		Unity.GeneratedNetworkCode.fx(writer, obrotKola);
-		Unity.GeneratedNetworkCode.fy(writer, obrotSkret);
+		Unity.GeneratedNetworkCode._WriteArraySingle_None(writer, obrotKola);
+		Unity.GeneratedNetworkCode._WriteArraySingle_None(writer, obrotSkret);
 		SendRPCInternal(writer, 0, "RpcSynchro");
 	}
 	public void CallRpcRozpoczecieMapy()
@@ -341,7 +339,7 @@ public partial class PanelNetwork : NetworkBehaviour
 		}
 		NetworkWriter writer = new NetworkWriter();
 		writer.Write((short)0);
-		writer.Write(System.Convert.ToInt16(2));
+		writer.Write((short)2);
 		writer.WritePackedUInt32((uint)kRpcRpcRozpoczecieMapy);
 		writer.Write(GetComponent<NetworkIdentity>().netId);
 		SendRPCInternal(writer, 0, "RpcRozpoczecieMapy");
@@ -355,7 +353,7 @@ public partial class PanelNetwork : NetworkBehaviour
 		}
 		NetworkWriter writer = new NetworkWriter();
 		writer.Write((short)0);
-		writer.Write(System.Convert.ToInt16(2));
+		writer.Write((short)2);
 		writer.WritePackedUInt32((uint)kRpcRpcZakonczenieRozgrywki);
 		writer.Write(GetComponent<NetworkIdentity>().netId);
 		writer.Write(wartosc);
@@ -384,8 +382,7 @@ public partial class PanelNetwork : NetworkBehaviour
 	public override bool OnSerialize(NetworkWriter writer, bool forceAll)
 	{
 		// No state is synced through serialization; everything travels by Commands and RPCs.
-		bool dirty = default(bool);
-		return dirty;
+		return false;
 	}
 	public override void OnDeserialize(NetworkReader reader, bool initialState)
 	{

@@ -21,13 +21,13 @@ public partial class PanelNetwork
 		NetworkWriter writer = new NetworkWriter();
 		// Message header as in the RPC senders, with message type 5 (Command).
 		writer.Write((short)0);
-		writer.Write(System.Convert.ToInt16(5));
+		writer.Write((short)5);
 		writer.WritePackedUInt32((uint)kCmdCmdSynchro);
 		writer.Write(GetComponent<NetworkIdentity>().netId);
 		writer.Write(obrot);
 		writer.Write(pozycja);
 		Unity.GeneratedNetworkCode._WriteArraySingle_None(writer, obrotKola);
-		Unity.GeneratedNetworkCode.fw(writer, obrotSkret);
+		Unity.GeneratedNetworkCode._WriteArraySingle_None(writer, obrotSkret);
 		SendCommandInternal(writer, 0, "CmdSynchro");
 	}
 	public void CallCmdRozpoczecieMapy()
@@ -44,7 +44,7 @@ public partial class PanelNetwork
 		}
 		NetworkWriter writer = new NetworkWriter();
 		writer.Write((short)0);
-		writer.Write(System.Convert.ToInt16(5));
+		writer.Write((short)5);
 		writer.WritePackedUInt32((uint)kCmdCmdRozpoczecieMapy);
 		writer.Write(GetComponent<NetworkIdentity>().netId);
 		SendCommandInternal(writer, 0, "CmdRozpoczecieMapy");
@@ -63,7 +63,7 @@ public partial class PanelNetwork
 		}
 		NetworkWriter writer = new NetworkWriter();
 		writer.Write((short)0);
-		writer.Write(System.Convert.ToInt16(5));
+		writer.Write((short)5);
 		writer.WritePackedUInt32((uint)kCmdCmdZakonczenieRozgrywki);
 		writer.Write(GetComponent<NetworkIdentity>().netId);
 		writer.Write(wartosc);

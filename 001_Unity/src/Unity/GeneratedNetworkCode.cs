@@ -6,7 +6,7 @@ namespace Unity
     public class GeneratedNetworkCode
     {
         /// <summary>
-        /// Reads a UInt16 count followed by that many floats, matching the writers below.
+        /// Reads a UInt16 count followed by that many floats, matching the writer below.
         /// </summary>
         public static float[] _ReadArraySingle_None(NetworkReader reader) {
             int num = reader.ReadUInt16();
@@ -32,46 +32,7 @@ namespace Unity
             UInt16 num = ((UInt16)(value.Length));
             writer.Write(num);
             for (UInt16 i = 0; (i < value.Length); i++) {
-                writer.Write(value[((Int32)(i))]);
-            }
-        }
-        
-        /// <summary>
-        /// fw, fx and fy write the same layout as _WriteArraySingle_None.
-        /// </summary>
-        public static void fw(NetworkWriter writer, float[] value) {
-            if ((value == null)) {
-                writer.Write(((UInt16)(0)));
-                return;
-            }
-            UInt16 num = ((UInt16)(value.Length));
-            writer.Write(num);
-            for (UInt16 i = 0; (i < value.Length); i++) {
-                writer.Write(value[((Int32)(i))]);
-            }
-        }
-        
-        public static void fx(NetworkWriter writer, float[] value) {
-            if ((value == null)) {
-                writer.Write(((UInt16)(0)));
-                return;
-            }
-            UInt16 num = ((UInt16)(value.Length));
-            writer.Write(num);
-            for (UInt16 i = 0; (i < value.Length); i++) {
-                writer.Write(value[((Int32)(i))]);
-            }
-        }
-        
-        public static void fy(NetworkWriter writer, float[] value) {
-            if ((value == null)) {
-                writer.Write(((UInt16)(0)));
-                return;
-            }
-            UInt16 num = ((UInt16)(value.Length));
-            writer.Write(num);
-            for (UInt16 i = 0; (i < value.Length); i++) {
-                writer.Write(value[((Int32)(i))]);
+                writer.Write(value[i]);
             }
         }
     }
