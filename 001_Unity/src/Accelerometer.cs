@@ -11,7 +11,7 @@ public class Accelerometer : MonoBehaviour
 
     void Start()
     {
-        fizyka = (Fizyka)GetComponent(typeof(Fizyka));
+        fizyka = GetComponent<Fizyka>();
     }
 
     void Update()

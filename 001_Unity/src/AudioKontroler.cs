@@ -8,6 +8,6 @@ public class AudioKontroler : MonoBehaviour
 {
     public virtual void Wylacz()
     {
-        ((AudioSource)GetComponent(typeof(AudioSource))).Stop();
+        GetComponent<AudioSource>().Stop();
     }
 }

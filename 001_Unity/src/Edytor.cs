@@ -328,8 +328,8 @@ public class Edytor : MonoBehaviour
         string allLines = inp_stm.ReadToEnd();
         // The file is split on newlines. The first line is the header and each following line
         // holds one piece.
-        string[] aktualnieEdytowana = allLines.Split("\n"[0]);
-        string[] bufor = aktualnieEdytowana[0].Split(";"[0]);
+        string[] aktualnieEdytowana = allLines.Split('\n');
+        string[] bufor = aktualnieEdytowana[0].Split(';');
         // The header's first field is the piece count, so pieces are read from lines 1 to count. A
         // header of "5;..." reads lines 1 to 5.
         int wyczyt = 1 + int.Parse(bufor[0]);
@@ -337,7 +337,7 @@ public class Edytor : MonoBehaviour
 
         for (int i = 1; i < wyczyt; i++)
         {
-            bufor = aktualnieEdytowana[i].Split(";"[0]);
+            bufor = aktualnieEdytowana[i].Split(';');
 
             // wstawianie obiektow
             Vector3 vec = new Vector3(int.Parse(bufor[1]), float.Parse(bufor[2]), int.Parse(bufor[3])); // numer obiektu x;y;z

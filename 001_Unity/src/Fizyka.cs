@@ -109,7 +109,7 @@ public class Fizyka : MonoBehaviour
         // Any mode other than "single" is treated as multiplayer.
         if (Panel.multi != "single") wirtual = true;
 
-        kamera = (Kamera)GameObject.FindGameObjectWithTag("MainCamera").GetComponent(typeof(Kamera));
+        kamera = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Kamera>();
 
         // The camera follows only the car this client controls.
         if (!wirtual || isLocalPlayer)
@@ -123,13 +123,13 @@ public class Fizyka : MonoBehaviour
 
             // Only the input component matching the scheme is kept; remote cars lose all of them.
             // On-screen pedals stay for schemes 1 and 4; arrows stay only for 4.
-            if (kamera.sterowanie != 0 || wirtual && !isLocalPlayer) Destroy((Joystick)GetComponent(typeof(Joystick)));
-            if (kamera.sterowanie != 1 || wirtual && !isLocalPlayer) Destroy((Virtual)GetComponent(typeof(Virtual)));
-            if (kamera.sterowanie != 2 || wirtual && !isLocalPlayer) Destroy((VirtualScreen)GetComponent(typeof(VirtualScreen)));
-            if (kamera.sterowanie != 3 || wirtual && !isLocalPlayer) Destroy((Accelerometer)GetComponent(typeof(Accelerometer)));
+            if (kamera.sterowanie != 0 || wirtual && !isLocalPlayer) Destroy(GetComponent<Joystick>());
+            if (kamera.sterowanie != 1 || wirtual && !isLocalPlayer) Destroy(GetComponent<Virtual>());
+            if (kamera.sterowanie != 2 || wirtual && !isLocalPlayer) Destroy(GetComponent<VirtualScreen>());
+            if (kamera.sterowanie != 3 || wirtual && !isLocalPlayer) Destroy(GetComponent<Accelerometer>());
             if (kamera.sterowanie != 4 || wirtual && !isLocalPlayer)
             {
-                Destroy((VirtualArrows)GetComponent(typeof(VirtualArrows)));
+                Destroy(GetComponent<VirtualArrows>());
                 if (!wirtual || isLocalPlayer)
                 {
                     Destroy(GameObject.Find("Canvas/Interfejs/Strzalki"));
@@ -166,7 +166,7 @@ public class Fizyka : MonoBehaviour
                 // Child 0 holds the wheel meshes at indices 1-4; child 2 holds the collider
                 // holders. Indices 0 and 1 are the steered front wheels.
                 koloMesh[po] = this.transform.GetChild(0).GetChild(po + 1);
-                kolo[po] = (WheelCollider)this.transform.GetChild(2).GetChild(po).gameObject.AddComponent(typeof(WheelCollider));
+                kolo[po] = this.transform.GetChild(2).GetChild(po).gameObject.AddComponent<WheelCollider>();
 
                 kolo[po].mass = wOM;
                 kolo[po].radius = 1.45f + wmcY;

@@ -50,8 +50,8 @@ public class Formula : MonoBehaviour
             GameObject obiekt = transform.GetChild(1).transform.GetChild(i).gameObject;
             kolo[i] = obiekt.transform;
 
-            kol[i] = (Kolo)obiekt.AddComponent(typeof(Kolo));
-            SphereCollider kolider = (SphereCollider)obiekt.AddComponent(typeof(SphereCollider));
+            kol[i] = obiekt.AddComponent<Kolo>();
+            SphereCollider kolider = obiekt.AddComponent<SphereCollider>();
             kolider.radius = 1.55f;
 
             Debug.Log(i % 2);
@@ -72,12 +72,12 @@ public class Formula : MonoBehaviour
                 kolider.center = srodek;
             }
 
-            Rigidbody fizyka = (Rigidbody)obiekt.AddComponent(typeof(Rigidbody));
+            Rigidbody fizyka = obiekt.AddComponent<Rigidbody>();
             fizyka.mass = 5;
 
             // One joint per wheel on child 0. Only z travel is limited; every other axis is
             // locked.
-            lina[i] = (ConfigurableJoint)transform.GetChild(0).gameObject.AddComponent(typeof(ConfigurableJoint));
+            lina[i] = transform.GetChild(0).gameObject.AddComponent<ConfigurableJoint>();
             lina[i].connectedBody = fizyka;
 
             lina[i].xMotion = ConfigurableJointMotion.Locked;

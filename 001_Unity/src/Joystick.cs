@@ -7,7 +7,7 @@ public class Joystick : MonoBehaviour
 
     void Start()
     {
-        fizyka = (Fizyka)GetComponent(typeof(Fizyka));
+        fizyka = GetComponent<Fizyka>();
     }
 
     /// <summary>

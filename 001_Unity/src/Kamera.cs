@@ -112,10 +112,10 @@ public class Kamera : MonoBehaviour
 
     Fizyka Postaw(GameObject prefab)
     {
-        GameObject auto = (GameObject)Instantiate(prefab, pozycjaMulti, obrotMulti);
+        GameObject auto = Instantiate(prefab, pozycjaMulti, obrotMulti);
         // Fizyka tells the cars apart by the prefab's name.
         auto.name = prefab.name;
-        return (Fizyka)auto.GetComponent(typeof(Fizyka));
+        return auto.GetComponent<Fizyka>();
     }
 
     /// <summary>

@@ -7,7 +7,7 @@ using System.IO;
 using UnityEngine.SceneManagement;
 
 //Skrypt odpowiedzialny za działanie menu
-[System.SerializableAttribute]
+[System.Serializable]
 public class Menu : MonoBehaviour
 {
     public int bundleVersion; //Wersja z inspektora
@@ -252,11 +252,11 @@ public class Menu : MonoBehaviour
 			// column 17 (pure red).
 			wykladnik[i] = (max - podstawa[i]);
 			if (wykladnik[i] != 0)
-				wykladnik[i] = (int)(wykladnik[i] - (klik.x - 1) / (16 / 1) * wykladnik[i]); //Wzór na odjęcie odpowiedniej wartości RGB w kwadraćie
+				wykladnik[i] = (int)(wykladnik[i] - (klik.x - 1) / 16 * wykladnik[i]); //Wzór na odjęcie odpowiedniej wartości RGB w kwadraćie
 		}
 
 		// Row scales brightness: row 1 gives 0 (black) and row 17 gives 1 (full color).
-		float ciemnosc = (klik.y - 1) / (16 / 1); //Wzór na przyciemnienie koloru
+		float ciemnosc = (klik.y - 1) / 16; //Wzór na przyciemnienie koloru
 		Color32 nowyKolor = new Color32((byte)((kolor.r * 255 + wykladnik[0]) * ciemnosc), (byte)((kolor.g * 255 + wykladnik[1]) * ciemnosc), (byte)((kolor.b * 255 + wykladnik[2]) * ciemnosc), 255);
 		okno[8].transform.GetChild(0).GetChild(czesc * 2 + 1).GetComponent<Image>().color = nowyKolor; //Zmiana koloru na podglądzie malowania
 
@@ -423,7 +423,7 @@ public class Menu : MonoBehaviour
 						break;
 
 
-                Transform instancja = ((GameObject)Instantiate(wzor, Vector2.zero, Quaternion.identity)).transform; //Utworzenie nowego prefaba
+                Transform instancja = Instantiate(wzor, Vector2.zero, Quaternion.identity).transform; //Utworzenie nowego prefaba
 				instancja.SetParent(mapa); //Przypięcie prefaba do rodzica
 				instancja.localScale = Vector2.one; //Przywrócenie domyślnej skali
 				instancja.name = id + string.Empty;
@@ -724,7 +724,7 @@ public class Menu : MonoBehaviour
 		for (int i = 0; i < 6; i++)
 			for (int e = 0; e < 17; e++)
 			{
-				Transform instancja = ((GameObject)Instantiate(wzor, Vector2.zero, Quaternion.identity)).transform;
+				Transform instancja = Instantiate(wzor, Vector2.zero, Quaternion.identity).transform;
 				instancja.SetParent(paleta);
 				instancja.localScale = Vector2.one;
 				instancja.localPosition = new Vector2(0, -340) + new Vector2(0, i * 6.6667f * 17 + e * 6.6667f);

@@ -11,7 +11,7 @@ public class MenuPodreczne : MonoBehaviour
 	{
 		// In any mode other than "single" the second child's Text is hidden; child order in the
 		// menu prefab must keep that Text at index 1.
-		if (Panel.multi != "single") ((UnityEngine.Behaviour)((UnityEngine.Component)this.transform.GetChild(1)).GetComponent(typeof(Text))).enabled = false;
+		if (Panel.multi != "single") this.transform.GetChild(1).GetComponent<Text>().enabled = false;
 	}
 	public virtual void Update()
 	{
@@ -20,7 +20,7 @@ public class MenuPodreczne : MonoBehaviour
 	}
 	public virtual void Wyjdz(GameObject obiekt)
 	{
-		((Kamera)GameObject.FindGameObjectWithTag("MainCamera").GetComponent(typeof(Kamera))).Wyjdz(obiekt);
+		GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Kamera>().Wyjdz(obiekt);
 	}
 	public virtual void Restart()
 	{
@@ -30,16 +30,16 @@ public class MenuPodreczne : MonoBehaviour
 	}
 	public virtual void Wyjscie()
 	{
-		((Kamera)GameObject.FindGameObjectWithTag("MainCamera").GetComponent(typeof(Kamera))).MenuPowrot();
+		GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Kamera>().MenuPowrot();
 	}
 	public virtual void Enter(Text tekst)
 	{
 		// Hover colour is pure green (0, 225, 0); Exit restores opaque white.
-		tekst.color = new Color32(System.Convert.ToByte(0), System.Convert.ToByte(225), System.Convert.ToByte(0), System.Convert.ToByte(255));
+		tekst.color = new Color32(0, 225, 0, 255);
 	}
 	public virtual void Exit(Text tekst)
 	{
-		tekst.color = new Color32(System.Convert.ToByte(255), System.Convert.ToByte(255), System.Convert.ToByte(255), System.Convert.ToByte(255));
+		tekst.color = new Color32(255, 255, 255, 255);
 	}
 	public virtual void Main()
 	{

@@ -35,16 +35,16 @@ public class Panel : MonoBehaviour
 	}
 	public virtual int TworzPola(string zawartosc)
 	{
-		if (!kamera) kamera = (Kamera)GameObject.FindGameObjectWithTag("MainCamera").GetComponent(typeof(Kamera));
+		if (!kamera) kamera = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Kamera>();
 		string[] pola = zawartosc.Split(';');
 		// Grid cells are 36 units: field 1 = 2, field 3 = -1 gives x = 72, z = -36; field 2 is a
 		// float height scaled the same way.
-		pozycja = new Vector3(int.Parse(pola[1]), float.Parse(pola[2]), int.Parse(pola[3])) * ((float)36);
+		pozycja = new Vector3(int.Parse(pola[1]), float.Parse(pola[2]), int.Parse(pola[3])) * 36;
 		obrot = Quaternion.Euler(0, int.Parse(pola[4]), 0);
 		int liczba = int.Parse(pola[0]);
 		// Field 0 indexes the stadion prefab array and is returned; an out-of-range index throws
 		// before anything is spawned.
-		obiektNowy = (GameObject)Instantiate(stadion[liczba], pozycja, obrot);
+		obiektNowy = Instantiate(stadion[liczba], pozycja, obrot);
 		obiektNowy.name = stadion[liczba].name;
 		string podzial = obiektNowy.name.Substring(0, 1);
 		// Prefab names drive roles: "x0" or "x2" sets the multiplayer start pose from child

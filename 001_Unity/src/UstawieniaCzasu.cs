@@ -15,15 +15,15 @@ public class UstawieniaCzasu : MonoBehaviour {
    private InputField[,] wartosc;
 
    public virtual void Start () {
-      kamera = (Kamera) GameObject.FindGameObjectWithTag("MainCamera").GetComponent(typeof(Kamera));
+      kamera = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Kamera>();
       string[] czasPremii = kamera.PrzeliczNaMinuty(kamera.czas);
-      ((Text) this.transform.GetChild(1).GetComponent(typeof(Text))).text = czasPremii[0] + ":" + czasPremii[1] + ":" + czasPremii[2];
+      this.transform.GetChild(1).GetComponent<Text>().text = czasPremii[0] + ":" + czasPremii[1] + ":" + czasPremii[2];
       // Row i is one threshold, column j one of the three parts returned by PrzeliczNaMinuty; the
       // fields sit at child indices 2 to 10, e.g. row 1 column 2 is child 7.
       wartosc = new InputField[3,3];
       for(int i=0;i<3;i++) {
          for(int j=0;j<3;j++) {
-            wartosc[i,j] = (InputField) this.transform.GetChild(2 + i*3 + j).GetComponent(typeof(InputField));
+            wartosc[i,j] = this.transform.GetChild(2 + i*3 + j).GetComponent<InputField>();
             wartosc[i,j].text = czasPremii[j];
          }
       }
@@ -54,7 +54,7 @@ public class UstawieniaCzasu : MonoBehaviour {
       }
       StreamReader plikOdczyt = File.OpenText(sciezka + kamera.nazwaPliku + ".txt");
       string napis = plikOdczyt.ReadToEnd();
-      string[] linie = napis.Split(new char[]{ '\n' });
+      string[] linie = napis.Split('\n');
       plikOdczyt.Close();
       StreamWriter plikZapis = new StreamWriter(sciezka + kamera.nazwaPliku + ".txt");
       // The split leaves an empty entry after the final newline, so stopping one short keeps every
@@ -66,7 +66,7 @@ public class UstawieniaCzasu : MonoBehaviour {
       plikZapis.Write(kamera.czas + "\n");
       plikZapis.Close();
       Panel.edytor = false;
-      ((AudioKontroler) GameObject.FindGameObjectWithTag("Audio").GetComponent(typeof(AudioKontroler))).Wylacz();
+      GameObject.FindGameObjectWithTag("Audio").GetComponent<AudioKontroler>().Wylacz();
       Time.timeScale = 1;
       Panel.mapaNazwa = null;
       SceneManager.LoadScene(0);

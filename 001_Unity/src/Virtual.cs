@@ -15,7 +15,7 @@ public class Virtual : MonoBehaviour
 
     void Start()
     {
-        fizyka = (Fizyka)GetComponent(typeof(Fizyka));
+        fizyka = GetComponent<Fizyka>();
     }
 
     void Update()
@@ -39,12 +39,12 @@ public class Virtual : MonoBehaviour
                     GameObject obraz;
 
                     istnieje = true;
-                    obraz = (GameObject)Instantiate(pad, Vector2.zero, Quaternion.identity);
+                    obraz = Instantiate(pad, Vector2.zero, Quaternion.identity);
 
                     obraz.transform.GetChild(0).position = touch.position;
                     obraz.transform.GetChild(1).position = touch.position;
 
-                    skrypt = (Pad)obraz.transform.GetChild(0).GetComponent(typeof(Pad));
+                    skrypt = obraz.transform.GetChild(0).GetComponent<Pad>();
                     skrypt.punkt = touchpos.x;
                     skrypt.x = i;
                     skrypt.fizyka = fizyka;

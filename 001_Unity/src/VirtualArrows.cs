@@ -12,7 +12,7 @@ public class VirtualArrows : MonoBehaviour {
 	private float obrot;
 	   
 	public virtual void Start () {
-		fizyka = (Fizyka) this.GetComponent(typeof(Fizyka));
+		fizyka = this.GetComponent<Fizyka>();
 	}
 
 	public virtual void Update () {

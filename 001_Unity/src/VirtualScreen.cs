@@ -11,7 +11,7 @@ public class VirtualScreen : MonoBehaviour {
 	private float obrot;
 	
 	public virtual void Start () {
-		fizyka = (Fizyka) this.GetComponent(typeof(Fizyka));
+		fizyka = this.GetComponent<Fizyka>();
 	}
 
 	public virtual void Update () {
