@@ -42,7 +42,7 @@ public class Fizyka : MonoBehaviour
     /// Per wheel: whether ground on the maska layers is currently under it, so its 25-point speed
     /// penalty is applied and refunded once.
     /// </summary>
-    private bool[] spr = new bool[4];
+    private bool[] naMasce = new bool[4];
     private int staraPredkosc;
     private bool stop;
     private int wsteczny;
@@ -51,68 +51,57 @@ public class Fizyka : MonoBehaviour
 
     void Start()
     {
-        float wartoscKV = -9.81f;
-
         predkosciomierz = GameObject.Find("Canvas").transform.GetChild(0).Find("Predkosc").GetComponent<Text>();
 
-        int wKV;
-        Vector3 wKS;
-        int wM;
-        int wOM;
-        float wmcZ;
-        float wmcX;
-        float wmcY = 0;
+        int grawitacja;
+        Vector3 srodekMasy;
+        int masa;
+        int masaKola;
+        float tarcie;
+        float sztywnosc;
+        float dodatekPromienia = 0;
 
         if (name == "Formula")
         {
-            wKV = -18;
-            wKS = Vector3.zero;
-            wM = 60;
-            wOM = 40;
-            wmcZ = 1;
-            wmcX = 0.75f;
+            grawitacja = -18;
+            srodekMasy = Vector3.zero;
+            masa = 60;
+            masaKola = 40;
+            tarcie = 1;
+            sztywnosc = 0.75f;
         }
         else
         {
-            // These first values are overwritten below. A non-Formula car ends with gravity -9
-            // (the int cast truncates -9.81), mass 200, wheel mass 40, and predkosc 150.
-            wKV = -30;
-            wKS = new Vector3(0, -0.25f, 0);
-            wM = 100;
-            wOM = 20;
-
-            wmcY = 0.3f;
-            wmcZ = 0.5f;
-            wmcX = 0.75f;
-
+            // A non-Formula car has gravity -9 (Earth's -9.81 held as a whole number), mass 200,
+            // wheel mass 40, and predkosc 150.
             predkosc = 150;
-            wKV = (int)wartoscKV;
-            wKS = new Vector3(0, 0, 0);
-            wM = 200;
-            wOM = 40;
+            grawitacja = -9;
+            srodekMasy = new Vector3(0, 0, 0);
+            masa = 200;
+            masaKola = 40;
 
-            wmcY = 0.3f;
-            wmcZ = 0.5f;
-            wmcX = 0.75f;
+            dodatekPromienia = 0.3f;
+            tarcie = 0.5f;
+            sztywnosc = 0.75f;
         }
 
         // Physics.gravity is global and affects every body in the scene.
-        Physics.gravity = new Vector3(0, wKV, 0);
+        Physics.gravity = new Vector3(0, grawitacja, 0);
 
         fizyka = this.GetComponent<Rigidbody>();
-        fizyka.mass = wM;
-        fizyka.centerOfMass = wKS;
+        fizyka.mass = masa;
+        fizyka.centerOfMass = srodekMasy;
         staraPredkosc = predkosc;
 
-        bool wirtual = false;
+        bool sieciowa = false;
 
         // Any mode other than "single" is treated as multiplayer.
-        if (Panel.multi != "single") wirtual = true;
+        if (Panel.multi != "single") sieciowa = true;
 
         kamera = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Kamera>();
 
         // The camera follows only the car this client controls.
-        if (!wirtual || isLocalPlayer)
+        if (!sieciowa || isLocalPlayer)
             kamera.gracz = transform;
 
         if (kamera)
@@ -123,14 +112,14 @@ public class Fizyka : MonoBehaviour
 
             // Only the input component matching the scheme is kept; remote cars lose all of them.
             // On-screen pedals stay for schemes 1 and 4; arrows stay only for 4.
-            if (kamera.sterowanie != 0 || wirtual && !isLocalPlayer) Destroy(GetComponent<Joystick>());
-            if (kamera.sterowanie != 1 || wirtual && !isLocalPlayer) Destroy(GetComponent<Virtual>());
-            if (kamera.sterowanie != 2 || wirtual && !isLocalPlayer) Destroy(GetComponent<VirtualScreen>());
-            if (kamera.sterowanie != 3 || wirtual && !isLocalPlayer) Destroy(GetComponent<Accelerometer>());
-            if (kamera.sterowanie != 4 || wirtual && !isLocalPlayer)
+            if (kamera.sterowanie != 0 || sieciowa && !isLocalPlayer) Destroy(GetComponent<Joystick>());
+            if (kamera.sterowanie != 1 || sieciowa && !isLocalPlayer) Destroy(GetComponent<Virtual>());
+            if (kamera.sterowanie != 2 || sieciowa && !isLocalPlayer) Destroy(GetComponent<VirtualScreen>());
+            if (kamera.sterowanie != 3 || sieciowa && !isLocalPlayer) Destroy(GetComponent<Accelerometer>());
+            if (kamera.sterowanie != 4 || sieciowa && !isLocalPlayer)
             {
                 Destroy(GetComponent<VirtualArrows>());
-                if (!wirtual || isLocalPlayer)
+                if (!sieciowa || isLocalPlayer)
                 {
                     Destroy(GameObject.Find("Canvas/Interfejs/Strzalki"));
                     if (kamera.sterowanie != 1) Destroy(GameObject.Find("Canvas/Interfejs/Pedaly"));
@@ -157,133 +146,88 @@ public class Fizyka : MonoBehaviour
 
         kolo = new WheelCollider[4];
         koloMesh = new Transform[4];
-        int po;
-
-        if (!wirtual || isLocalPlayer)
+        if (!sieciowa || isLocalPlayer)
         {
-            for (po = 0; po < 4; po++)
+            for (int i = 0; i < 4; i++)
             {
                 // Child 0 holds the wheel meshes at indices 1-4; child 2 holds the collider
                 // holders. Indices 0 and 1 are the steered front wheels.
-                koloMesh[po] = this.transform.GetChild(0).GetChild(po + 1);
-                kolo[po] = this.transform.GetChild(2).GetChild(po).gameObject.AddComponent<WheelCollider>();
+                koloMesh[i] = this.transform.GetChild(0).GetChild(i + 1);
+                kolo[i] = this.transform.GetChild(2).GetChild(i).gameObject.AddComponent<WheelCollider>();
 
-                kolo[po].mass = wOM;
-                kolo[po].radius = 1.45f + wmcY;
-                kolo[po].suspensionDistance = 0.2f;
-                kolo[po].wheelDampingRate = 2;
+                kolo[i].mass = masaKola;
+                kolo[i].radius = 1.45f + dodatekPromienia;
+                kolo[i].suspensionDistance = 0.2f;
+                kolo[i].wheelDampingRate = 2;
 
-                int silaSprezyny = 1000;
                 // JointSpring and WheelFrictionCurve are structs: each must be copied, edited and
                 // assigned back, or the change is lost.
-                JointSpring sprezyna1 = kolo[po].suspensionSpring;
-                sprezyna1.spring = silaSprezyny;
-                kolo[po].suspensionSpring = sprezyna1;
+                JointSpring sprezyna = kolo[i].suspensionSpring;
+                sprezyna.spring = 1000;
+                sprezyna.damper = 2;
+                sprezyna.targetPosition = 0.5f;
+                kolo[i].suspensionSpring = sprezyna;
 
-                int tlumienie = 2;
-                JointSpring sprezyna2 = kolo[po].suspensionSpring;
-                sprezyna2.damper = tlumienie;
-                kolo[po].suspensionSpring = sprezyna2;
+                // Friction values scale with tarcie; stiffness is sztywnosc.
+                WheelFrictionCurve przod = kolo[i].forwardFriction;
+                przod.extremumSlip = 2 * tarcie;
+                przod.extremumValue = 10 * tarcie;
+                przod.asymptoteSlip = 8 * tarcie;
+                przod.asymptoteValue = 5 * tarcie;
+                przod.stiffness = sztywnosc;
+                kolo[i].forwardFriction = przod;
 
-                float pozycjaDocelowa = 0.5f;
-                JointSpring sprezyna3 = kolo[po].suspensionSpring;
-                sprezyna3.targetPosition = pozycjaDocelowa;
-                kolo[po].suspensionSpring = sprezyna3;
-
-                // Friction values scale with wmcZ; stiffness is wmcX.
-                float przodEkstremumPoslizg = 2 * wmcZ;
-                WheelFrictionCurve przod1 = kolo[po].forwardFriction;
-                przod1.extremumSlip = przodEkstremumPoslizg;
-                kolo[po].forwardFriction = przod1;
-
-                float przodEkstremumWartosc = 10 * wmcZ;
-                WheelFrictionCurve przod2 = kolo[po].forwardFriction;
-                przod2.extremumValue = przodEkstremumWartosc;
-                kolo[po].forwardFriction = przod2;
-
-                float przodAsymptotaPoslizg = 8 * wmcZ;
-                WheelFrictionCurve przod3 = kolo[po].forwardFriction;
-                przod3.asymptoteSlip = przodAsymptotaPoslizg;
-                kolo[po].forwardFriction = przod3;
-
-                float przodAsymptotaWartosc = 5 * wmcZ;
-                WheelFrictionCurve przod4 = kolo[po].forwardFriction;
-                przod4.asymptoteValue = przodAsymptotaWartosc;
-                kolo[po].forwardFriction = przod4;
-
-                float przodSztywnosc = wmcX;
-                WheelFrictionCurve przod5 = kolo[po].forwardFriction;
-                przod5.stiffness = przodSztywnosc;
-                kolo[po].forwardFriction = przod5;
-
-                float bokEkstremumPoslizg = 2 * wmcZ;
-                WheelFrictionCurve bok1 = kolo[po].sidewaysFriction;
-                bok1.extremumSlip = bokEkstremumPoslizg;
-                kolo[po].sidewaysFriction = bok1;
-
-                float bokEkstremumWartosc = 10 * wmcZ;
-                WheelFrictionCurve bok2 = kolo[po].sidewaysFriction;
-                bok2.extremumValue = bokEkstremumWartosc;
-                kolo[po].sidewaysFriction = bok2;
-
-                float bokAsymptotaPoslizg = 5 * wmcZ;
-                WheelFrictionCurve bok3 = kolo[po].sidewaysFriction;
-                bok3.asymptoteSlip = bokAsymptotaPoslizg;
-                kolo[po].sidewaysFriction = bok3;
-
-                float bokAsymptotaWartosc = 6 * wmcZ;
-                WheelFrictionCurve bok4 = kolo[po].sidewaysFriction;
-                bok4.asymptoteValue = bokAsymptotaWartosc;
-                kolo[po].sidewaysFriction = bok4;
-
-                float bokSztywnosc = wmcX;
-                WheelFrictionCurve bok5 = kolo[po].sidewaysFriction;
-                bok5.stiffness = bokSztywnosc;
-                kolo[po].sidewaysFriction = bok5;
+                WheelFrictionCurve bok = kolo[i].sidewaysFriction;
+                bok.extremumSlip = 2 * tarcie;
+                bok.extremumValue = 10 * tarcie;
+                bok.asymptoteSlip = 5 * tarcie;
+                bok.asymptoteValue = 6 * tarcie;
+                bok.stiffness = sztywnosc;
+                kolo[i].sidewaysFriction = bok;
             }
         }
 
-        bool mulCzas = false;
+        bool mobilnyShader = false;
 
         // A second options character of "1" switches materials to Mobile/Diffuse.
-        if (PlayerPrefs.HasKey("Opcje") && PlayerPrefs.GetString("Opcje").Substring(1, 1) == "1") mulCzas = true;
+        if (PlayerPrefs.HasKey("Opcje") && PlayerPrefs.GetString("Opcje").Substring(1, 1) == "1") mobilnyShader = true;
 
-        if (!wirtual || (wirtual && isLocalPlayer))
+        if (!sieciowa || (sieciowa && isLocalPlayer))
         {
             string sciezka = "";
 
             // In the editor the paint file is read relative to the working directory.
             if (!Application.isEditor) sciezka = Application.persistentDataPath + "/";
 
-            int zaw = 0;
+            int idMalowanie = 0;
             // The Pickup reads Malowanie1.png, other cars read Malowanie0.png.
             if (name == "Pickup")
             {
-                zaw = 1;
+                idMalowanie = 1;
                 jednostkaMnoznik *= 2;
             }
 
-            Component[] gfs = GetComponentsInChildren(typeof(MeshRenderer));
-            Texture2D text = new Texture2D(1, 1);
+            Component[] czesci = GetComponentsInChildren(typeof(MeshRenderer));
+            Texture2D malowanie = new Texture2D(1, 1);
             // LoadImage resizes the 1x1 placeholder to the file's size. ReadAllBytes throws if the
             // file is absent.
-            text.LoadImage(System.IO.File.ReadAllBytes(sciezka + "Malowanie" + zaw + ".png"));
+            malowanie.LoadImage(System.IO.File.ReadAllBytes(sciezka + "Malowanie" + idMalowanie + ".png"));
 
             int j;
-            for (j = 0; j < gfs.Length; j++)
+            for (j = 0; j < czesci.Length; j++)
             {
-                gfs[j].GetComponent<Renderer>().material.mainTexture = text;
-                if (mulCzas)
-                    gfs[j].GetComponent<Renderer>().material.shader = Shader.Find("Mobile/Diffuse");
+                czesci[j].GetComponent<Renderer>().material.mainTexture = malowanie;
+                if (mobilnyShader)
+                    czesci[j].GetComponent<Renderer>().material.shader = Shader.Find("Mobile/Diffuse");
             }
         }
-        else if (wirtual && !isLocalPlayer)
+        else if (sieciowa && !isLocalPlayer)
         {
-            if (mulCzas)
+            if (mobilnyShader)
                 transform.GetChild(0).GetChild(0).GetComponent<Renderer>().material.shader = Shader.Find("Mobile/Diffuse");
         }
 
-        if (wirtual && !isLocalPlayer)
+        if (sieciowa && !isLocalPlayer)
         {
             Destroy(fizyka);
             Destroy(this);
@@ -398,15 +342,15 @@ public class Fizyka : MonoBehaviour
                 RaycastHit hit = new RaycastHit();
                 Physics.Raycast(kolo[i].transform.position, -kolo[i].transform.up, out hit, 5, maska);
 
-                if (!spr[i] && hit.transform)
+                if (!naMasce[i] && hit.transform)
                 {
                     predkosc -= 25;
-                    spr[i] = true;
+                    naMasce[i] = true;
                 }
-                else if (spr[i] && !hit.transform)
+                else if (naMasce[i] && !hit.transform)
                 {
                     predkosc += 25;
-                    spr[i] = false;
+                    naMasce[i] = false;
                 }
             }
         }
@@ -426,9 +370,8 @@ public class Fizyka : MonoBehaviour
 
         for (; i < 4; i++)
         {
-            float wartosc = Mathf.Repeat(koloMesh[i].localEulerAngles.z - kolo[i].rpm / 20, 360);
             Vector3 rot = koloMesh[i].localEulerAngles;
-            rot.z = wartosc;
+            rot.z = Mathf.Repeat(koloMesh[i].localEulerAngles.z - kolo[i].rpm / 20, 360);
             koloMesh[i].localEulerAngles = rot;
         }
 
@@ -485,13 +428,10 @@ public class Fizyka : MonoBehaviour
             if (zakres > maksymalnyZakret) zakres = maksymalnyZakret;
         }
 
-        kolo[0].steerAngle = wartosc * maksymalnyZakret;
-        kolo[1].steerAngle = wartosc * maksymalnyZakret;
         koloMesh[0].localRotation = Quaternion.Euler(0, wartosc * zakres, koloMesh[0].localEulerAngles.z);
         koloMesh[1].localRotation = Quaternion.Euler(0, wartosc * zakres, koloMesh[1].localEulerAngles.z);
 
         // The Pickup's colliders steer at the full angle at once; other cars use the ramped angle.
-        // This overrides the assignment above.
         if (name != "Pickup")
         {
             kolo[0].steerAngle = wartosc * zakres;
@@ -514,39 +454,33 @@ public class Fizyka : MonoBehaviour
 
         if (0 < wektorv.x && wektorv.x - hamulec > 0)
         {
-            float nowaWartosc = fizyka.velocity.x - hamulec;
             Vector3 nowaPredkosc = fizyka.velocity;
-            nowaPredkosc.x = nowaWartosc;
+            nowaPredkosc.x -= hamulec;
             fizyka.velocity = nowaPredkosc;
         } else if (0 > wektorv.x && wektorv.x + hamulec < 0) {
-            float nowaWartosc = fizyka.velocity.x + hamulec;
             Vector3 nowaPredkosc = fizyka.velocity;
-            nowaPredkosc.x = nowaWartosc;
+            nowaPredkosc.x += hamulec;
             fizyka.velocity = nowaPredkosc;
         } else {
-            int zero = 0;
             Vector3 nowaPredkosc = fizyka.velocity;
-            nowaPredkosc.x = zero;
+            nowaPredkosc.x = 0;
             fizyka.velocity = nowaPredkosc;
         }
 
         if (0 < wektorv.z && wektorv.z - hamulec > 0)
         {
-            float nowaWartosc = fizyka.velocity.z - hamulec;
             Vector3 nowaPredkosc = fizyka.velocity;
-            nowaPredkosc.z = nowaWartosc;
+            nowaPredkosc.z -= hamulec;
             fizyka.velocity = nowaPredkosc;
         } else {
             if (0 > wektorv.z && wektorv.z + hamulec < 0)
             {
-                float nowaWartosc = fizyka.velocity.z + hamulec;
                 Vector3 nowaPredkosc = fizyka.velocity;
-                nowaPredkosc.z = nowaWartosc;
+                nowaPredkosc.z += hamulec;
                 fizyka.velocity = nowaPredkosc;
             } else {
-                int zero = 0;
                 Vector3 nowaPredkosc = fizyka.velocity;
-                nowaPredkosc.z = zero;
+                nowaPredkosc.z = 0;
                 fizyka.velocity = nowaPredkosc;
             }
         }

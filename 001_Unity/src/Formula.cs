@@ -36,7 +36,6 @@ public class Formula : MonoBehaviour
 
         silnik.GetComponent<Rigidbody>().mass = 10;
 
-        FixedJoint[] lacze = new FixedJoint[4];
         ConfigurableJoint[] lina = new ConfigurableJoint[4];
         kol = new Kolo[4];
         kolo = new Transform[4];
@@ -47,7 +46,7 @@ public class Formula : MonoBehaviour
         for (i = 0; i < 4; i++)
         {
             koloMesh[i] = silnik.GetChild(0).GetChild(i + 1);
-            GameObject obiekt = transform.GetChild(1).transform.GetChild(i).gameObject;
+            GameObject obiekt = transform.GetChild(1).GetChild(i).gameObject;
             kolo[i] = obiekt.transform;
 
             kol[i] = obiekt.AddComponent<Kolo>();
@@ -59,16 +58,14 @@ public class Formula : MonoBehaviour
             // shifted +1.
             if (i == 1 || i == 2)
             {
-                int przesuniecie = -1;
                 Vector3 srodek = kolider.center;
-                srodek.x = przesuniecie;
+                srodek.x = -1;
                 kolider.center = srodek;
             }
             else
             {
-                int przesuniecie = 1;
                 Vector3 srodek = kolider.center;
-                srodek.x = przesuniecie;
+                srodek.x = 1;
                 kolider.center = srodek;
             }
 
@@ -134,9 +131,8 @@ public class Formula : MonoBehaviour
             if(kol[i].ilosc > 0 || hamulec && speed > 0)
                 kolo[i].GetComponent<Rigidbody>().velocity = silnik.forward * speed * 20;
 
-            float wartosc = Mathf.Repeat(koloMesh[i].localEulerAngles.z + speed * 100, 360);
             Vector3 rot = koloMesh[i].localEulerAngles;
-            rot.z = wartosc;
+            rot.z = Mathf.Repeat(koloMesh[i].localEulerAngles.z + speed * 100, 360);
             koloMesh[i].localEulerAngles = rot;
         }
 
@@ -150,9 +146,8 @@ public class Formula : MonoBehaviour
         if (speed < 0) obrot *= -1;
         for (i = 0; i < 2; i++)
         {
-            float wartosc = obrot;
             Vector3 rot = koloMesh[i].localEulerAngles;
-            rot.y = wartosc;
+            rot.y = obrot;
             koloMesh[i].localEulerAngles = rot;
         }
         if (speed < 0) obrot *= -1;
