@@ -13,14 +13,13 @@ public class Edytor : MonoBehaviour
     {
         Time.timeScale = 1;
         blad = okno[2].transform.Find("Tekst").GetComponent<Text>();
-        GameObject nowyRodzic = new GameObject();
-        rodzic = nowyRodzic.transform;
+        rodzic = new GameObject().transform;
         limit = Screen.height * 0.16f;
-        error = 2;
+        oknoBledu = 2;
 
         // Input deltas are scaled by 306 / dpi so drags feel the same across screens. A dpi of 0
         // is treated as scale 1.
-        if (Screen.dpi != 0) dpi = 306 / Screen.dpi; else dpi = 1;
+        if (Screen.dpi != 0) skalaDpi = 306 / Screen.dpi; else skalaDpi = 1;
         if (!Application.isEditor) sciezka = Application.persistentDataPath + "/";
 
         Transform canvas = GameObject.Find("Canvas").transform;
@@ -63,9 +62,9 @@ public class Edytor : MonoBehaviour
     public static string nazwaMapa;
     [NonSerialized]
     public static bool zaladuj = true;
-    private int error, liczbaPoczatkowa, liczbaMnoznik, okres, idMapy, wysokoscAktualna, zwrot, liczbaOkrazen;
+    private int oknoBledu, liczbaPoczatkowa, liczbaMnoznik, okres, idMapy, wysokoscAktualna, zwrot, liczbaOkrazen;
     private Text blad, wysokoscTekst, zwrotTekst;
-    private float dpi;
+    private float skalaDpi;
     private string nazwaMapy, sciezka;
     private Transform rodzic, siatka;
     float y, staraPozycja, limit;
@@ -77,7 +76,7 @@ public class Edytor : MonoBehaviour
     public Transform przycisk;
     private float kameraRozmiar = 60;
     private Transform[] mapy;
-    private int stareOkno, liczbaDodatnia = 0;
+    private int stareOkno, zakladka = 0;
     private Text staryTekst;
     bool blokada;
     public int wybranyObiekt;
@@ -177,11 +176,11 @@ public class Edytor : MonoBehaviour
             if (Input.GetKeyDown(KeyCode.Escape))
             {
                 // After an error window, Escape returns to the window that raised it, which Blad
-                // stores in error. The value 2 means no pending error.
-                if (error != 2)
+                // stores in oknoBledu. The value 2 means no pending error.
+                if (oknoBledu != 2)
                 {
-                    NoweOkno(error);
-                    error = 2;
+                    NoweOkno(oknoBledu);
+                    oknoBledu = 2;
                 }
                 else if (stareOkno == 0) NoweOkno(6);
                 else if (stareOkno == 1) NoweOkno(8);
@@ -214,7 +213,7 @@ public class Edytor : MonoBehaviour
             Touch touch = Input.GetTouch(i);
             if (touch.position.x < Screen.width / 2)
             {
-                Vector2 poprawka = touch.deltaPosition * 0.06f * dpi;
+                Vector2 poprawka = touch.deltaPosition * 0.06f * skalaDpi;
 
                 // naprzód/wstecz
                 kameraObiekt.position += kameraObiekt.forward * poprawka.y;
@@ -224,11 +223,11 @@ public class Edytor : MonoBehaviour
             }
             else
             {
-                Vector2 poprawka = touch.deltaPosition * 0.65f * dpi;
-                Vector3 stareOszi = kameraObiekt.eulerAngles;
+                Vector2 poprawka = touch.deltaPosition * 0.65f * skalaDpi;
+                Vector3 stareKaty = kameraObiekt.eulerAngles;
 
                 // góra/dół
-                kameraObiekt.rotation = Quaternion.Euler(stareOszi.x - poprawka.y, stareOszi.y + poprawka.x, 0);
+                kameraObiekt.rotation = Quaternion.Euler(stareKaty.x - poprawka.y, stareKaty.y + poprawka.x, 0);
             }
         }
     }
@@ -268,7 +267,7 @@ public class Edytor : MonoBehaviour
 
         // Windows 9 and above are part pickers, and their order sets the index offset used in
         // WybranyObiekt.
-        if (i > 8) liczbaDodatnia = i - 9;
+        if (i > 8) zakladka = i - 9;
         okres = 5;
     }
     public void NowyProfil(Text nazwa)
@@ -322,14 +321,14 @@ public class Edytor : MonoBehaviour
     // wczytywanie z ostatniej pozycji (Y)
     public void WczytajMape()
     {
-        using StreamReader inp_stm = File.OpenText(sciezka + PlayerPrefs.GetString(nazwaMapa + idMapy) + ".txt");
+        using StreamReader plik = File.OpenText(sciezka + PlayerPrefs.GetString(nazwaMapa + idMapy) + ".txt");
 
         // odczyt pliku
-        string allLines = inp_stm.ReadToEnd();
+        string zawartosc = plik.ReadToEnd();
         // The file is split on newlines. The first line is the header and each following line
         // holds one piece.
-        string[] aktualnieEdytowana = allLines.Split('\n');
-        string[] bufor = aktualnieEdytowana[0].Split(';');
+        string[] linie = zawartosc.Split('\n');
+        string[] bufor = linie[0].Split(';');
         // The header's first field is the piece count, so pieces are read from lines 1 to count. A
         // header of "5;..." reads lines 1 to 5.
         int wyczyt = 1 + int.Parse(bufor[0]);
@@ -337,7 +336,7 @@ public class Edytor : MonoBehaviour
 
         for (int i = 1; i < wyczyt; i++)
         {
-            bufor = aktualnieEdytowana[i].Split(';');
+            bufor = linie[i].Split(';');
 
             // wstawianie obiektow
             Vector3 vec = new Vector3(int.Parse(bufor[1]), float.Parse(bufor[2]), int.Parse(bufor[3])); // numer obiektu x;y;z
@@ -350,16 +349,16 @@ public class Edytor : MonoBehaviour
             obiekt.transform.parent = rodzic;
 
             // strategiczne punkty
-            string strategicznyCB = obiekt.name.Substring(0, 1);
+            string przedrostek = obiekt.name.Substring(0, 1);
             // Start and finish prefabs have names that begin with "x" followed by one digit. That
             // digit is what miejsceStart records.
-            if (strategicznyCB == "x") miejsceStart.Add(int.Parse(obiekt.name.Substring(1, 1)));
+            if (przedrostek == "x") miejsceStart.Add(int.Parse(obiekt.name.Substring(1, 1)));
 
             // odzyskanie poprzedniej nazwy
             obiekt.name = int.Parse(bufor[0]) + "";
         }
         NoweOkno(0);
-        inp_stm.Close();
+        plik.Close();
 
         // ustawienie alfy
         if (kanalAlfa)
@@ -374,7 +373,7 @@ public class Edytor : MonoBehaviour
         blad.text = tekst;
         // A second error keeps the error window and the window that raised the first.
         if (stareOkno == 2) return;
-        error = stareOkno;
+        oknoBledu = stareOkno;
         NoweOkno(2);
     }
 
@@ -446,11 +445,7 @@ public class Edytor : MonoBehaviour
                 minimalnaOdleglosc = (int)Mathf.Abs(rodzic.GetChild(rodzic.childCount - 1).eulerAngles.y);
                 if (minimalnaOdleglosc == 180)
                 {
-                    if (wysokoscAktualna >= 2)
-                    {
-                        wysokoscAktualna = -1;
-                    }
-                    else wysokoscAktualna = -1;
+                    wysokoscAktualna = -1;
                     minimalnaOdleglosc = -1;
                 }
                 else minimalnaOdleglosc = 1;
@@ -474,16 +469,16 @@ public class Edytor : MonoBehaviour
         RaycastHit[] uderzone = Physics.BoxCastAll(pozycja, new Vector3(0.25f, 0.2f, 0.25f), Vector3.down, Quaternion.Euler(0, zwrot, 0), 0.2f);
         foreach (int id in strategicznePunkty) // jeżeli w pozycji uderzenia jest punkt startu... jeżeli istnieje już
         {
-            foreach (RaycastHit ua in uderzone) // usuwanie uderzonych elementów
+            foreach (RaycastHit uderzenie in uderzone) // usuwanie uderzonych elementów
             {
                 // Hit colliders belong to a child of the placed piece, and that parent's name is
                 // its prefab index.
-                if (ua.transform.parent.name == id + "")
+                if (uderzenie.transform.parent.name == id + "")
                 {
                     // Only one matching entry is removed for each hit start/finish piece.
                     int numer = int.Parse(obiekty[id].name.Substring(1, 1));
-                    foreach (int nazwa in miejsceStart)
-                        if (nazwa == numer)
+                    foreach (int miejsce in miejsceStart)
+                        if (miejsce == numer)
                         {
                             miejsceStart.Remove(numer);
                             break;
@@ -493,7 +488,7 @@ public class Edytor : MonoBehaviour
         }
 
         // The whole placed piece, the collider's parent, is destroyed, not only the collider.
-        foreach (RaycastHit ua in uderzone) Destroy(ua.transform.parent.gameObject);
+        foreach (RaycastHit uderzenie in uderzone) Destroy(uderzenie.transform.parent.gameObject);
     }
     #endregion
 
@@ -517,27 +512,27 @@ public class Edytor : MonoBehaviour
         if (i == idMapy) PlayerPrefs.SetString(nazwaMapa + idMapy, nazwaMapy);
 
         // sprawdzenie wielkości
-        Vector2 rozmiar1 = new Vector2(-1000, -1000);
-        Vector2 rozmiar2 = new Vector2(1000, 1000);
+        Vector2 maksimum = new Vector2(-1000, -1000);
+        Vector2 minimum = new Vector2(1000, 1000);
         for (i = 0; i < rodzic.childCount; i++)
         {
             Bounds obiekt = rodzic.GetChild(i).GetChild(0).GetComponent<Renderer>().bounds;
 
-            // min
-            if (obiekt.min.x < rozmiar2.x) rozmiar2.x = Mathf.Round(obiekt.min.x);
-            if (obiekt.max.x > rozmiar1.x) rozmiar1.x = Mathf.Round(obiekt.max.x);
-            // max
-            if (obiekt.min.z < rozmiar2.y) rozmiar2.y = Mathf.Round(obiekt.min.z);
-            if (obiekt.max.z > rozmiar1.y) rozmiar1.y = Mathf.Round(obiekt.max.z);
+            // x
+            if (obiekt.min.x < minimum.x) minimum.x = Mathf.Round(obiekt.min.x);
+            if (obiekt.max.x > maksimum.x) maksimum.x = Mathf.Round(obiekt.max.x);
+            // z
+            if (obiekt.min.z < minimum.y) minimum.y = Mathf.Round(obiekt.min.z);
+            if (obiekt.max.z > maksimum.y) maksimum.y = Mathf.Round(obiekt.max.z);
         }
         // The max corner is pushed by one cell. A piece spanning x 0..3 is saved as min 0 and max
         // 4.
-        rozmiar1 += new Vector2(1, 1);
+        maksimum += new Vector2(1, 1);
 
         // jeżeli istnieje w bazie to nadpisać
         if (File.Exists(sciezka + nazwaMapy + ".txt")) File.Delete(sciezka + nazwaMapy + ".txt");
 
-        List<GameObject> obJesGodnych = new List<GameObject>();
+        List<GameObject> duplikaty = new List<GameObject>();
         for (i = 0; i < rodzic.childCount; i++)
         {
             // wykrywak identycznych obiektów do usuwania
@@ -549,25 +544,25 @@ public class Edytor : MonoBehaviour
                 Transform porownywana = rodzic.GetChild(j);
                 if (porownywana.name == sprawdzany.name && porownywana.position == sprawdzany.position && porownywana.rotation == sprawdzany.rotation)
                 {
-                    obJesGodnych.Add(sprawdzany.gameObject);
+                    duplikaty.Add(sprawdzany.gameObject);
                     break;
                 }
             }
         }
 
-        foreach (GameObject zaDuzo in obJesGodnych)
+        foreach (GameObject duplikat in duplikaty)
         {
             // Detaching first makes childCount drop right away. Destroy is deferred, and without
             // this the header count and the save loop would still include the duplicates.
-            zaDuzo.transform.parent = null;
-            Destroy(zaDuzo);
+            duplikat.transform.parent = null;
+            Destroy(duplikat);
         }
 
         // zapis
         StreamWriter wyjscie = File.CreateText(sciezka + nazwaMapy + ".txt");
         // Header format: count;laps;1;minX;minZ;maxX;maxZ; and it must end with ";\n" because the
         // reader splits on both.
-        wyjscie.Write(rodzic.childCount + ";" + liczbaOkrazen + ";" + 1 + ";" + rozmiar2.x + ";" + rozmiar2.y + ";" + rozmiar1.x + ";" + rozmiar1.y + ";\n");
+        wyjscie.Write(rodzic.childCount + ";" + liczbaOkrazen + ";" + 1 + ";" + minimum.x + ";" + minimum.y + ";" + maksimum.x + ";" + maksimum.y + ";\n");
 
         for (i = 0; i < rodzic.childCount; i++)
         {
@@ -610,27 +605,25 @@ public class Edytor : MonoBehaviour
     {
         // Height is kept to tenths so repeated steps do not build up float error. It never goes
         // below 0.
-        float floor = Mathf.Round((y + wartosc) * 10) / 10;
-        if (floor >= 0)
+        float nowaWysokosc = Mathf.Round((y + wartosc) * 10) / 10;
+        if (nowaWysokosc >= 0)
         {
-            y = floor;
+            y = nowaWysokosc;
             float wartoscY = this.transform.position.y + wartosc;
             // The camera, the held piece and the button all move by the same step, so they stay
             // lined up.
-            this.transform.position = this.transform.position = new Vector3(this.transform.position.x, wartoscY, this.transform.position.z);
+            this.transform.position = new Vector3(this.transform.position.x, wartoscY, this.transform.position.z);
 
             if (edytowany)
             {
                 // obiekt
-                float stareY = edytowany.position.y + wartosc;
                 Vector3 nowaPoz = edytowany.position;
-                nowaPoz.y = stareY;
+                nowaPoz.y += wartosc;
                 edytowany.position = nowaPoz;
 
                 // znak
-                stareY = przycisk.position.y + wartosc;
                 Vector3 nowaPoz2 = przycisk.position;
-                nowaPoz2.y = stareY;
+                nowaPoz2.y += wartosc;
                 przycisk.position = nowaPoz2;
 
                 OdswiezZnak();
@@ -645,9 +638,7 @@ public class Edytor : MonoBehaviour
     // funkcja na zmianę tekstu wysokości
     public void WysokoscTekst()
     {
-        string tekst;
-        tekst = y * 2 + "x" + wysokoscAktualna;
-        wysokoscTekst.text = tekst.Replace("x", "\n");
+        wysokoscTekst.text = y * 2 + "\n" + wysokoscAktualna;
     }
 
     // funkcja przycisku bulldozer
@@ -676,7 +667,7 @@ public class Edytor : MonoBehaviour
         // Buttons carry a local index. The tab offset (window - 9), times the per-tab size, plus
         // the map base gives the prefab index. Example: Kanion, tab 2, button 5 gives 5 + 2*50 +
         // 128 = 233.
-        nowyObiekt += liczbaDodatnia * liczbaMnoznik + liczbaPoczatkowa;
+        nowyObiekt += zakladka * liczbaMnoznik + liczbaPoczatkowa;
 
         Vector3 przesuniety = Vector3.zero;
         // Choosing the piece already held only returns to the editor window, with no respawn.
@@ -704,8 +695,8 @@ public class Edytor : MonoBehaviour
         edytowany.localScale = edytowany.localScale / 36;
 
         // usunięcie Collider
-        Component[] ua = edytowany.GetComponentsInChildren(typeof(Collider));
-        foreach (Component komponent in ua) Destroy(komponent);
+        Component[] kolidery = edytowany.GetComponentsInChildren(typeof(Collider));
+        foreach (Component komponent in kolidery) Destroy(komponent);
 
         // poprawne ustawienie przycisku
         float srednica = obiekty[wybranyObiekt].GetComponentInChildren<Renderer>().bounds.extents.x / 36;
@@ -737,17 +728,17 @@ public class Edytor : MonoBehaviour
     {
         // Stadium pieces only change transparency when forced, as on the held preview.
         if (!ignor && nazwaMapa == "Stadion") return;
-        foreach (Renderer ua in renders)
+        foreach (Renderer render in renders)
         {
-            Material[] materialy = new Material[ua.materials.Length];
-            for (int i = 0; i < ua.materials.Length; i++)
+            Material[] materialy = new Material[render.materials.Length];
+            for (int i = 0; i < render.materials.Length; i++)
             {
-                if (ua.materials[i].name == "PustyniaBetonPoziom" || ua.materials[i].name == "PustyniaDroga") { materialy[i] = ua.materials[i]; continue; }
+                if (render.materials[i].name == "PustyniaBetonPoziom" || render.materials[i].name == "PustyniaDroga") { materialy[i] = render.materials[i]; continue; }
 
                 if (kanalAlfa || ignor)
                 {
                     // zmiana
-                    Texture2D tekstura = (Texture2D)ua.materials[i].mainTexture;
+                    Texture2D tekstura = (Texture2D)render.materials[i].mainTexture;
                     Color32[] zmienPixele = tekstura.GetPixels32();
                     Texture2D nowaTekstura = new Texture2D(tekstura.width, tekstura.height);
 
@@ -758,14 +749,14 @@ public class Edytor : MonoBehaviour
                     nowaTekstura.SetPixels32(zmienPixele);
                     nowaTekstura.Apply();
 
-                    ua.materials[i].EnableKeyword("_NORMALMAP");
-                    ua.materials[i].mainTexture = nowaTekstura;
-                    ua.materials[i].shader = Shader.Find("Mobile/Particles/Alpha Blended");
+                    render.materials[i].EnableKeyword("_NORMALMAP");
+                    render.materials[i].mainTexture = nowaTekstura;
+                    render.materials[i].shader = Shader.Find("Mobile/Particles/Alpha Blended");
                 }
                 else
                 {
                     // zmiana
-                    string nazwa = ua.materials[i].name;
+                    string nazwa = render.materials[i].name;
                     // The 11 characters removed are Unity's " (Instance)" suffix. What remains is
                     // matched against materialyKanion to restore the opaque material.
                     nazwa = nazwa.Substring(0, nazwa.Length - 11);
@@ -776,8 +767,8 @@ public class Edytor : MonoBehaviour
             // their own material; the dropped see-through copies are destroyed.
             if (!(kanalAlfa || ignor) && materialy.Length > 0 && materialy[0] != null)
             {
-                ZwolnijAlfe(Array.FindAll(ua.materials, m => Array.IndexOf(materialy, m) < 0));
-                ua.materials = materialy;
+                ZwolnijAlfe(Array.FindAll(render.materials, m => Array.IndexOf(materialy, m) < 0));
+                render.materials = materialy;
             }
         }
     }
@@ -975,7 +966,7 @@ public class Edytor : MonoBehaviour
         if (touch.position.x > Screen.width - limit * 2 || touch.position.y > Screen.height - limit) return;
 
         if (touch.phase == TouchPhase.Moved)
-            if (touch.deltaPosition.magnitude > 0.55f * dpi) // 150
+            if (touch.deltaPosition.magnitude > 0.55f * skalaDpi) // 150
             {
                 // poprawka
                 float koniec = Time.deltaTime / touch.deltaTime;
@@ -983,9 +974,9 @@ public class Edytor : MonoBehaviour
                 // does not jump.
                 if (koniec == 0 || float.IsNaN(koniec) || float.IsInfinity(koniec)) koniec = 0.1f;
                 Vector2 dystans = touch.deltaPosition * koniec; // poprawka na FPS
-                // Pan speed scales with the field of view. At 60 it is 0.05 times dpi per pixel,
+                // Pan speed scales with the field of view. At 60 it is 0.05 times skalaDpi per pixel,
                 // and it is smaller when zoomed in.
-                koniec = kameraRozmiar / 60 * 0.05f * dpi; // poprawka na FOV
+                koniec = kameraRozmiar / 60 * 0.05f * skalaDpi; // poprawka na FOV
                 Vector3 poprawka = new Vector3(-dystans.x * koniec, -dystans.y * koniec, 0);
 
                 // przeniesienie
@@ -1008,21 +999,21 @@ public class Edytor : MonoBehaviour
 
     public void Multi() // multitouch
     {
-        Touch mniej = Input.GetTouch(1);
-        Touch wiecej = Input.GetTouch(0);
-        if (mniej.position.y < limit || wiecej.position.y < limit) return;
+        Touch drugi = Input.GetTouch(1);
+        Touch pierwszy = Input.GetTouch(0);
+        if (drugi.position.y < limit || pierwszy.position.y < limit) return;
 
         // natywne
-        Vector2 stary1 = mniej.position - mniej.deltaPosition;
-        Vector2 stary2 = wiecej.position - wiecej.deltaPosition;
+        Vector2 stary1 = drugi.position - drugi.deltaPosition;
+        Vector2 stary2 = pierwszy.position - pierwszy.deltaPosition;
         float dyst1 = (stary1 - stary2).magnitude;
-        float dyst2 = (mniej.position - wiecej.position).magnitude;
+        float dyst2 = (drugi.position - pierwszy.position).magnitude;
         // Spreading the fingers makes this negative, which lowers the field of view (zoom in). The
         // range is clamped to 10 to 60.
-        float dyst3 = dyst1 - dyst2;
+        float zmiana = dyst1 - dyst2;
 
         // zmiana kamery
-        kameraRozmiar = Mathf.Clamp(this.GetComponent<Camera>().fieldOfView + dyst3 * 0.25f * dpi, 10, 60);
+        kameraRozmiar = Mathf.Clamp(this.GetComponent<Camera>().fieldOfView + zmiana * 0.25f * skalaDpi, 10, 60);
         this.GetComponent<Camera>().fieldOfView = kameraRozmiar;
         this.transform.GetChild(0).GetComponent<Camera>().fieldOfView = kameraRozmiar;
     }
@@ -1032,7 +1023,7 @@ public class Edytor : MonoBehaviour
     public void RuchMyszka()
     {
         Vector3 pozycja = Input.mousePosition;
-        float ruchPionowy = (pozycja.y - staraPozycja) * 2 * dpi; // 2
+        float ruchPionowy = (pozycja.y - staraPozycja) * 2 * skalaDpi; // 2
 
         // Only held drags on the right half of the screen, moving more than 2 scaled units, scroll
         // the list.
@@ -1058,9 +1049,8 @@ public class Edytor : MonoBehaviour
                 else if (!mapy[i].GetComponent<Text>().enabled) mapy[i].GetComponent<Text>().enabled = true;
 
                 // nadpisanie
-                float wspozedne = przesuniecie;
                 Vector3 nowaPozycja = mapy[i].localPosition;
-                nowaPozycja.y = wspozedne;
+                nowaPozycja.y = przesuniecie;
                 mapy[i].localPosition = nowaPozycja;
             }
         }
