@@ -67,8 +67,8 @@ public class Menu : MonoBehaviour
                 malowanie[i] = new Texture2D(512, 512); //Tworzenie malowania o wymiarach 512x512
                 malowanie[i].SetPixels32(poczatekMalowania);
 				malowanie[i].Apply();
-				byte[] m = malowanie[i].EncodeToPNG(); //Zapisuje miniaturkę jako png
-				File.WriteAllBytes(sciezka + "Malowanie" + i + ".png", m);
+				byte[] png = malowanie[i].EncodeToPNG(); //Zapisuje miniaturkę jako png
+				File.WriteAllBytes(sciezka + "Malowanie" + i + ".png", png);
 			}
 
 		AktualizacjaUstawienia();
@@ -145,8 +145,8 @@ public class Menu : MonoBehaviour
 	}
 
 	public void WprowadzZmiany(bool zakoncz){ //Zapisanie zmian do malowania - po przyciśnięciu przycisku zapisz
-        byte[] m = malowanie[idMalowanie].EncodeToPNG(); //Zapisanie malowania do pliku
-        File.WriteAllBytes(sciezka + "Malowanie" + idMalowanie + ".png", m);
+        byte[] png = malowanie[idMalowanie].EncodeToPNG(); //Zapisanie malowania do pliku
+        File.WriteAllBytes(sciezka + "Malowanie" + idMalowanie + ".png", png);
 
         if (zakoncz) //Zakończenie malowania
 		{
@@ -176,7 +176,7 @@ public class Menu : MonoBehaviour
         }        
 
         Texture2D texture2D = new Texture2D(1, 1);
-		bool isLoaded = texture2D.LoadImage(File.ReadAllBytes(sciezka + "Malowanie" + idMalowanie + ".png")); //Wczytanie ostatniego stanu malowania z pliku
+		texture2D.LoadImage(File.ReadAllBytes(sciezka + "Malowanie" + idMalowanie + ".png")); //Wczytanie ostatniego stanu malowania z pliku
 		Color32[] last = texture2D.GetPixels32();
 		malowanie[idMalowanie] = new Texture2D(512, 512); //Utworzenie nowej jednokolorowej tekstury o wymiarach 512x512
 		malowanie[idMalowanie].SetPixels32(last);
@@ -195,9 +195,9 @@ public class Menu : MonoBehaviour
 		// Pixel 1 of the saved paint holds the rim color for both vehicles.
 		okno[8].transform.GetChild(0).GetChild(3).GetComponent<Image>().color = last[1]; //Wyświetlenie koloru obręczy
 
-		Component[] MR = pojazd[idMalowanie].GetComponentsInChildren(typeof(MeshRenderer)); //Pobranie wszystkich części pojazdu o jednym materiale
-        foreach (Component STM in MR) //Podmienienie tekstury na nową
-            STM.GetComponent<Renderer>().material.mainTexture = malowanie[idMalowanie];
+		Component[] czesciPojazdu = pojazd[idMalowanie].GetComponentsInChildren(typeof(MeshRenderer)); //Pobranie wszystkich części pojazdu o jednym materiale
+        foreach (Component element in czesciPojazdu) //Podmienienie tekstury na nową
+            element.GetComponent<Renderer>().material.mainTexture = malowanie[idMalowanie];
 
         if (poczatek) //Wyświetlenie malowania jeżeli użytkownik wszedł do malowania
             NoweOkno(8);
@@ -244,20 +244,20 @@ public class Menu : MonoBehaviour
 			if (max < podstawa[i])
 				max = podstawa[i];
 
-		int[] wykladnik = new int[3];
+		int[] rozjasnienie = new int[3];
 		for (int i = 0; i < 3; i++)
 		{
 			// Each channel's distance from the strongest channel is blended toward white by
 			// column. For red (255,0,0), green and blue get 255 at column 1 (white) and 0 at
 			// column 17 (pure red).
-			wykladnik[i] = (max - podstawa[i]);
-			if (wykladnik[i] != 0)
-				wykladnik[i] = (int)(wykladnik[i] - (klik.x - 1) / 16 * wykladnik[i]); //Wzór na odjęcie odpowiedniej wartości RGB w kwadraćie
+			rozjasnienie[i] = (max - podstawa[i]);
+			if (rozjasnienie[i] != 0)
+				rozjasnienie[i] = (int)(rozjasnienie[i] - (klik.x - 1) / 16 * rozjasnienie[i]); //Wzór na odjęcie odpowiedniej wartości RGB w kwadraćie
 		}
 
 		// Row scales brightness: row 1 gives 0 (black) and row 17 gives 1 (full color).
 		float ciemnosc = (klik.y - 1) / 16; //Wzór na przyciemnienie koloru
-		Color32 nowyKolor = new Color32((byte)((kolor.r * 255 + wykladnik[0]) * ciemnosc), (byte)((kolor.g * 255 + wykladnik[1]) * ciemnosc), (byte)((kolor.b * 255 + wykladnik[2]) * ciemnosc), 255);
+		Color32 nowyKolor = new Color32((byte)((kolor.r * 255 + rozjasnienie[0]) * ciemnosc), (byte)((kolor.g * 255 + rozjasnienie[1]) * ciemnosc), (byte)((kolor.b * 255 + rozjasnienie[2]) * ciemnosc), 255);
 		okno[8].transform.GetChild(0).GetChild(czesc * 2 + 1).GetComponent<Image>().color = nowyKolor; //Zmiana koloru na podglądzie malowania
 
 		// Matching is done against the template, not the current paint, so a part can be recolored
@@ -428,13 +428,12 @@ public class Menu : MonoBehaviour
 				instancja.localScale = Vector2.one; //Przywrócenie domyślnej skali
 				instancja.name = id + string.Empty;
 
-				string name = PlayerPrefs.GetString(rodzaj + id); //Wyciągnięcie nazwy
-				instancja.GetChild(0).name = name;
-				string temp = ".";
-				instancja.GetChild(0).GetComponent<Text>().text = temp.Replace(".", "\t") + name; //Ustawienie odpowiedniego tekstu na liście
+				string nazwaMapy = PlayerPrefs.GetString(rodzaj + id); //Wyciągnięcie nazwy
+				instancja.GetChild(0).name = nazwaMapy;
+				instancja.GetChild(0).GetComponent<Text>().text = "\t" + nazwaMapy; //Ustawienie odpowiedniego tekstu na liście
 
 				obiekty.Add(instancja);
-				tekst.Add(name);
+				tekst.Add(nazwaMapy);
 
 				if (m < 3) //Mapa zablokowana - wyświetlenie kłódki i wyłączenie klikania
 				{
@@ -443,9 +442,9 @@ public class Menu : MonoBehaviour
 				}
 
 				//Pobranie danych z pliku txt
-				using StreamReader fileReader = File.OpenText(sciezka + name + ".txt");
-				string d = fileReader.ReadToEnd();
-				string[] dane = d.Split('\n');
+				using StreamReader fileReader = File.OpenText(sciezka + nazwaMapy + ".txt");
+				string zawartosc = fileReader.ReadToEnd();
+				string[] dane = zawartosc.Split('\n');
 				// The first line is ';'-separated. Field 0 gives how many lines come before the
 				// times, and field 2 equal to 1 allows sharing.
 				string[] czasy = dane[0].Split(';');
@@ -489,10 +488,10 @@ public class Menu : MonoBehaviour
 			int dlugosc = obiekty.Count;
 			foreach (Transform obiekt in obiekty)
 			{
-				string name = obiekt.GetChild(0).name;
+				string nazwaMapy = obiekt.GetChild(0).name;
 				int i;
 				for (i = 0; i < dlugosc; i++)
-					if (name == tekst[i])
+					if (nazwaMapy == tekst[i])
 						break;
 
                 // Two columns 620 apart, rows 100 apart from y 300. Sorted index 3 goes to (310,
@@ -514,16 +513,16 @@ public class Menu : MonoBehaviour
         // move is more than 2 units. The delta is doubled.
         if (!Input.GetMouseButtonDown(0) && Input.GetMouseButton(0) && Mathf.Abs(ruch) > 2 && myszka.x > Screen.width / 2)
         {
-            int poczatek = mapy.Length;
+            int ilosc = mapy.Length;
             // Scrolling stops when the list is empty, the first item is already below 300 while
             // moving down, or the last item is already above -300 while moving up.
-            if (poczatek == 0 || (mapy[0].localPosition.y < 300 && ruch < 0) || (mapy[poczatek - 1].localPosition.y > -300 && ruch > 0)) //Krańce listy
+            if (ilosc == 0 || (mapy[0].localPosition.y < 300 && ruch < 0) || (mapy[ilosc - 1].localPosition.y > -300 && ruch > 0)) //Krańce listy
             {
                 staraPozycja = myszka.y;
                 return;
             }
 
-            for (int i = 0; i < poczatek; i++) //Przewinciew listy z mapami
+            for (int i = 0; i < ilosc; i++) //Przewinciew listy z mapami
             {
                 float pozycja = mapy[i].localPosition.y + ruch;
                 // Items beyond ±310 are hidden so they do not show outside the panel.
@@ -585,8 +584,8 @@ public class Menu : MonoBehaviour
                         autorstwo = "Anonym";
 
                     StreamReader fileReader = File.OpenText(sciezka + nazwa + ".txt"); //Odczytanie pliku z czasami
-                    string d = fileReader.ReadToEnd();
-                    string[] dane = d.Split('\n');
+                    string zawartosc = fileReader.ReadToEnd();
+                    string[] dane = zawartosc.Split('\n');
                     fileReader.Close();
 
                     string[] czasy = dane[0].Split(';');
@@ -597,12 +596,11 @@ public class Menu : MonoBehaviour
                         okno[4].transform.GetChild(1).GetComponent<Text>().text = "Add times!";
                     else //Wyszło dobrze
                     {
-                        GetComponent<Email>().Wyslij(nazwa, autorstwo, d); //Wywołanie metody wysyłającej
+                        GetComponent<Email>().Wyslij(nazwa, autorstwo, zawartosc); //Wywołanie metody wysyłającej
 
                         StreamWriter sw = new StreamWriter(sciezka + nazwa + ".txt"); //Zapisanie pliku mapy
-                        string[] tempTablica = dane[0].Split(';'); //Odczyt pliku czasów
                         // Field 2 is set to 0 so the share button stays hidden after one send.
-                        dane[0] = tempTablica[0] + ";" + tempTablica[1] + ";" + 0 + ";" + tempTablica[3] + ";" + tempTablica[4] + ";" + tempTablica[5] + ";" + tempTablica[6] + ";"; //Wyłączenie możliwości ponownego udostępnienia mapy
+                        dane[0] = czasy[0] + ";" + czasy[1] + ";" + 0 + ";" + czasy[3] + ";" + czasy[4] + ";" + czasy[5] + ";" + czasy[6] + ";"; //Wyłączenie możliwości ponownego udostępnienia mapy
                         // The last segment after the final newline is not written back.
                         for (int i = 0; i < dane.Length - 1; i++)
                             sw.Write(dane[i] + "\n");
@@ -649,12 +647,12 @@ public class Menu : MonoBehaviour
 					GetComponent<AudioSource>().Stop();
 			}
 
-			string temp;
+			string stan;
 			if (wartosc == 1)
-				temp = ": OFF";
+				stan = ": OFF";
 			else
-				temp = ": ON";
-			okno[5].transform.GetChild(i + 1).GetComponent<Text>().text = nazewnictwo[i] + temp;
+				stan = ": ON";
+			okno[5].transform.GetChild(i + 1).GetComponent<Text>().text = nazewnictwo[i] + stan;
 
 			// Option 1 set to 1 selects Mobile/Diffuse. Any option equal to 0 switches to
 			// Standard.
@@ -700,13 +698,13 @@ public class Menu : MonoBehaviour
 	public void Kolor(Image obrazek)
 	{
 		kolor = obrazek.color;
-		Transform pociagniecie = okno[9].transform.GetChild(0);
+		Transform pasek = okno[9].transform.GetChild(0);
 
 		// Children 2..18 take the chosen hue and keep their own alpha, which forms the brightness
 		// strip.
 		for (int i = 2; i < 19; i++)
 		{
-			Image jasnosc = pociagniecie.GetChild(i).GetComponent<Image>();
+			Image jasnosc = pasek.GetChild(i).GetComponent<Image>();
 			jasnosc.color = new Color(kolor.r, kolor.g, kolor.b, jasnosc.color.a);
 		}
 	}
@@ -716,8 +714,8 @@ public class Menu : MonoBehaviour
 		Transform paleta = okno[9].transform.GetChild(1); //Tworzenie palety kolorów używanych przy malowaniu
 
 		GameObject wzor = paleta.GetChild(1).gameObject;
-		int[] wykladnik = new int[3];
-		wykladnik[0] = 255;
+		int[] kanal = new int[3];
+		kanal[0] = 255;
 		// There are 6 segments of 17 swatches, 102 in all. Each step moves one channel by 15, and
 		// 17*15 = 255, so the swatches go red→yellow→green→cyan→blue→magenta→red. The first swatch
 		// is already (255,15,0).
@@ -731,19 +729,19 @@ public class Menu : MonoBehaviour
 				instancja.name = "Kolor";
 
 				if (i == 0)
-					wykladnik[1] = wykladnik[1] + 15;
+					kanal[1] = kanal[1] + 15;
 				else if (i == 1)
-					wykladnik[0] = wykladnik[0] - 15;
+					kanal[0] = kanal[0] - 15;
 				else if (i == 2)
-					wykladnik[2] = wykladnik[2] + 15;
+					kanal[2] = kanal[2] + 15;
 				else if (i == 3)
-					wykladnik[1] = wykladnik[1] - 15;
+					kanal[1] = kanal[1] - 15;
 				else if (i == 4)
-					wykladnik[0] = wykladnik[0] + 15;
+					kanal[0] = kanal[0] + 15;
 				else if (i == 5)
-					wykladnik[2] = wykladnik[2] - 15;
+					kanal[2] = kanal[2] - 15;
 
-				instancja.GetComponent<Image>().color = new Color32((byte)wykladnik[0], (byte)wykladnik[1], (byte)wykladnik[2], 255);
+				instancja.GetComponent<Image>().color = new Color32((byte)kanal[0], (byte)kanal[1], (byte)kanal[2], 255);
 			}
 		// The template swatch is removed so only generated colors remain.
 		Destroy(wzor);
@@ -769,10 +767,9 @@ public class Menu : MonoBehaviour
 			// 0.1 degree per frame, wrapped at 360.
 			if (obrot >= 360) //Jeżeli kuliczka osiągnie pełny obrót to zerujemy do 0
 				obrot = 0;
-            float a = obrot;
-            Vector3 b = ziemia.transform.eulerAngles;
-            b.y = a;
-            ziemia.transform.eulerAngles = b; //Obrócenie ziemi
+            Vector3 katy = ziemia.transform.eulerAngles;
+            katy.y = obrot;
+            ziemia.transform.eulerAngles = katy; //Obrócenie ziemi
 
             // Each channel moves 1 per frame, so a change from 0 to 255 takes 255 frames.
             ziemiaKolor = Vector3.MoveTowards(ziemiaKolor, ziemiaNastepnyKolor, 1);
@@ -792,7 +789,7 @@ public class Menu : MonoBehaviour
 	public Vector3 Losuj()
 	{
         int[] podstawa;
-        Vector3 temp;
+        Vector3 wynik;
         do
         {
               podstawa = new int[3];
@@ -802,11 +799,11 @@ public class Menu : MonoBehaviour
                   else
                       podstawa[i] = 0;
 
-              temp = new Vector3(podstawa[0], podstawa[1], podstawa[2]);
+              wynik = new Vector3(podstawa[0], podstawa[1], podstawa[2]);
         }
-		while (temp == ziemiaKolor || temp == Vector3.zero || temp == new Vector3(255, 255, 255));
+		while (wynik == ziemiaKolor || wynik == Vector3.zero || wynik == new Vector3(255, 255, 255));
 
-		return temp;
+		return wynik;
     }
 
 	public void NoweOkno(int i) //Guzik w oknie został wciśnięty
@@ -857,30 +854,30 @@ public class Menu : MonoBehaviour
     //Wczytuje pliki z ścieżki Resourses na adb
 	public void Zaladuj()
 	{
-		string[] moreMap = { "Stadion", "Kanion" };
-		for (int i = 0; i < moreMap.Length; i++)
+		string[] tereny = { "Stadion", "Kanion" };
+		for (int i = 0; i < tereny.Length; i++)
 		{
 			string[] tryb = { "B", "R", "K", "P" };
 			for (int e = 0; e < tryb.Length; e++)
 			{
-				Object[] pliki = Resources.LoadAll("Mapy/" + moreMap[i] + tryb[e]);
+				Object[] pliki = Resources.LoadAll("Mapy/" + tereny[i] + tryb[e]);
 				for (int v = 0; v < pliki.Length; v++)
 				{
-					string Id = pliki[v].name;
-					if (File.Exists(sciezka + Id + ".txt")) //Plik istnieje sprawdź czy nazwa jest poprawna
+					string nazwa = pliki[v].name;
+					if (File.Exists(sciezka + nazwa + ".txt")) //Plik istnieje sprawdź czy nazwa jest poprawna
 					{
 						// Keys are assigned by resource load order, so stored names are refreshed
 						// to match that order.
-						if (PlayerPrefs.GetString(moreMap[i] + tryb[e] + v) != Id)
-							PlayerPrefs.SetString(moreMap[i] + tryb[e] + v, Id);
+						if (PlayerPrefs.GetString(tereny[i] + tryb[e] + v) != nazwa)
+							PlayerPrefs.SetString(tereny[i] + tryb[e] + v, nazwa);
 					}
 					else //Nowa mapa
 					{
 						// Existing map files are never overwritten, which keeps the times players
 						// have saved.
-						PlayerPrefs.SetString(moreMap[i] + tryb[e] + v, Id);
-						TextAsset file = (TextAsset)Resources.Load("Mapy/" + moreMap[i] + tryb[e] + "/" + Id);
-						File.WriteAllText(sciezka + Id + ".txt", file.text);
+						PlayerPrefs.SetString(tereny[i] + tryb[e] + v, nazwa);
+						TextAsset plik = (TextAsset)Resources.Load("Mapy/" + tereny[i] + tryb[e] + "/" + nazwa);
+						File.WriteAllText(sciezka + nazwa + ".txt", plik.text);
 					}
 				}
 			}
