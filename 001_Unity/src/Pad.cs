@@ -6,7 +6,7 @@ public class Pad : MonoBehaviour
     [HideInInspector]
     public Fizyka fizyka;
     [HideInInspector]
-    public int x;
+    public int indeksDotyku;
     [HideInInspector]
     public Virtual panel;
     [HideInInspector]
@@ -35,11 +35,11 @@ public class Pad : MonoBehaviour
 
     void Update()
     {
-        // x is the index of the touch that owns this pad; the pad closes once that touch is gone
-        // or moves past two thirds of screen width.
-        if (Input.touchCount > x && Input.GetTouch(x).position.x < szerokosc/1.5f)
+        // indeksDotyku is the index of the touch that owns this pad; the pad closes once that touch
+        // is gone or moves past two thirds of screen width.
+        if (Input.touchCount > indeksDotyku && Input.GetTouch(indeksDotyku).position.x < szerokosc/1.5f)
         {
-            float pkt = Input.GetTouch(x).position.x / szerokosc;
+            float pkt = Input.GetTouch(indeksDotyku).position.x / szerokosc;
             float skret = pkt - punkt;
             // Offset is capped at 0.15 of screen width, so 0.15 * 6.7 = 1.005 gives roughly full
             // steering.

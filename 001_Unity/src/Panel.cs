@@ -64,10 +64,9 @@ public class Panel : MonoBehaviour
 	}
 	public virtual void Podmiana(Renderer[] renders)
 	{
-		Renderer[] tablica = renders;
-		for (int i = 0; i < tablica.Length; i++)
+		for (int i = 0; i < renders.Length; i++)
 		{
-			Renderer render = tablica[i];
+			Renderer render = renders[i];
 			Material[] nowyMaterial = new Material[render.materials.Length];
 			for (int j = 0; j < render.materials.Length; j++)
 			{

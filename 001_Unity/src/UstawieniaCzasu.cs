@@ -49,8 +49,7 @@ public class UstawieniaCzasu : MonoBehaviour {
             }
             czas[j] = int.Parse(wartosc[i,j].text);
          }
-         float temp = kamera.PrzeliczNaDziesietne(czas);
-         progi += temp + "\n";
+         progi += kamera.PrzeliczNaDziesietne(czas) + "\n";
       }
       StreamReader plikOdczyt = File.OpenText(sciezka + kamera.nazwaPliku + ".txt");
       string napis = plikOdczyt.ReadToEnd();

@@ -46,15 +46,15 @@ public class Virtual : MonoBehaviour
 
                     skrypt = obraz.transform.GetChild(0).GetComponent<Pad>();
                     skrypt.punkt = touchpos.x;
-                    skrypt.x = i;
+                    skrypt.indeksDotyku = i;
                     skrypt.fizyka = fizyka;
                     skrypt.panel = this;
                 }
-                else if (istnieje && i <= skrypt.x)
-                    skrypt.x++;
+                else if (istnieje && i <= skrypt.indeksDotyku)
+                    skrypt.indeksDotyku++;
             }
-            else if (touch.phase == TouchPhase.Ended && istnieje && i < skrypt.x)
-                StartCoroutine(X());
+            else if (touch.phase == TouchPhase.Ended && istnieje && i < skrypt.indeksDotyku)
+                StartCoroutine(ZmniejszIndeks());
 
             //GAZ,HAMULEC
             if (touchpos.x > 0.9f && touchpos.y < 0.4f)
@@ -68,10 +68,10 @@ public class Virtual : MonoBehaviour
     /// A touch before the pad's own ended, so the pad's index drops by one after this frame's
     /// updates have run.
     /// </summary>
-    IEnumerator X()
+    IEnumerator ZmniejszIndeks()
     {
         yield return new WaitForEndOfFrame();
         // The pad may already be destroyed by then.
-        if (skrypt) skrypt.x--;
+        if (skrypt) skrypt.indeksDotyku--;
     }
 }

@@ -3,7 +3,6 @@ using System.Net;
 using System.Net.Mail;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
-using UnityEngine;
 
 
 
